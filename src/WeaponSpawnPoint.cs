@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.UI;
+using VoxelBusters.NativePlugins;
+
+/// <summary>
+/// Has no behaviour, because Start and Update are empty.
+/// </summary>
+public class WeaponSpawnPoint : MonoBehaviour
+{
+
+	// Use this for initialization
+	void Start ()
+    {
+	}
+	
+	// Update is called once per frame
+	void Update ()
+    {
+	}
+}
