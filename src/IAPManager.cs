@@ -134,6 +134,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
         IAPHelper.Create();
         IAPHelper.inst.Request_IAPFlag();
         Initialize();
+        StartCoroutine(InitIE());
 
         DontDestroyOnLoad(this.gameObject);
         Debug.Log("####################OnRestorePurchase");
@@ -202,6 +203,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
         string id = INSTANCE.myProducts.First(x => x.id == _id).hidenId;
 
         Debug.Log("####################BuyProduct: " + id + ", " + gameObject.name);
+        controller.InitiatePurchase(id);
     }
     public static void BUY_S(string _id)
     {

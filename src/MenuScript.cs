@@ -1,8 +1,6 @@
 using ControlFreak2;
 using LitJson;
-using Stores;
 using System.Collections;
-using Unity.Utility;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using VoxelBusters.NativePlugins;
 
 /// <summary>
 /// Has no behaviour, because Start and Update are empty.

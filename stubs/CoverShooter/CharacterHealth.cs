@@ -1,0 +1,46 @@
+// Stand-in for the Cover Shooter asset (CoverShooter): health, damage over the network and death.
+using UnityEngine;
+
+namespace CoverShooter
+{
+    public class CharacterHealth : MonoBehaviour
+    {
+        public float Health = 100;
+        public int killerID = -1;
+
+        [PunRPC]
+        public void OnHitPhoton(Vector3 offset, float damage, int attackerId)
+        {
+            var me = CharacterMotor.myPlayer;
+            bool byMyPlayer = me && attackerId == (PhotonNetwork.offlineMode ? me.photonView.viewID : PhotonNetwork.player.ID);
+            Deal(damage, byMyPlayer, attackerId);
+        }
+
+        public void Deal(float amount, bool byMyPlayer, int attackerId)
+        {
+            var motor = GetComponent<CharacterMotor>();
+            if (!motor.IsAlive)
+                return;
+            Health = Mathf.Max(0, Health - amount);
+            if (Health > 0)
+                return;
+            killerID = attackerId;
+            motor.IsAlive = false;
+            gameObject.SendMessage("OnDead", SendMessageOptions.DontRequireReceiver);
+            var counter = FindObjectOfType<PlayerCounterGui>();
+            if (counter)
+                counter.Del();
+            int owner = motor.photonView.ownerId;
+            if (!PhotonNetwork.offlineMode && IngameManager.instance && !IngameManager.instance.DeathTimes.ContainsKey(owner))
+                IngameManager.instance.DeathTimes.Add(owner, PhotonNetwork.ServerTimestamp);
+            if (byMyPlayer && !motor.isMyPlayer)
+            {
+                var kills = FindObjectOfType<KillCounterGui>();
+                if (kills)
+                    kills.Add();
+            }
+            if (!motor.isMyPlayer && FindObjectOfType<MiniMapScript>())
+                MiniMapScript.UnRegister(transform);
+        }
+    }
+}

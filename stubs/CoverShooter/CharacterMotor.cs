@@ -1,0 +1,58 @@
+// Stand-in for the Cover Shooter asset (CoverShooter): the character motor, with the game's joins.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace CoverShooter
+{
+    public class CharacterMotor : MonoBehaviour
+    {
+        public static CharacterMotor myPlayer;
+        public static Transform myPlayerT;
+        public static Dictionary<int, PhotonView> ownerList = new Dictionary<int, PhotonView>();
+
+        public bool IsAlive = true;
+        public bool isMyPlayer;
+        public bool VehicleMode;
+        public int VehicleID = -1;
+        public bool isGigant;
+        public int Potion;
+        public Transform RocketRide;
+        public int _visibility;
+        public int Weapon = -1;
+        public int Clip;
+        public int AllClip;
+
+        public PhotonView photonView { get { return GetComponent<PhotonView>(); } }
+
+        static CharacterMotor()
+        {
+            Host.Resetting += () =>
+            {
+                myPlayer = null;
+                myPlayerT = null;
+                ownerList.Clear();
+            };
+        }
+
+        void Start()
+        {
+            var view = photonView;
+            ownerList[view.ownerId] = view;
+            if (IngameManager.instance)
+            {
+                IngameManager.instance.CharacterMotors.Add(this);
+                if (!IngameManager.instance.Jumped.Contains(view.ownerId))
+                    IngameManager.instance.Jumped.Add(view.ownerId);
+            }
+            if (view.isMine && tag == "Player")
+            {
+                isMyPlayer = true;
+                myPlayer = this;
+                myPlayerT = transform;
+                var cam = FindObjectOfType<ThirdPersonCamera>();
+                if (cam)
+                    cam.Target = this;
+            }
+        }
+    }
+}
