@@ -33,19 +33,7 @@ public static class IngameScene
 
     static T Add<T>(this GameObject g) where T : Component => g.AddComponent<T>();
 
-    static void Set(object o, string field, object v)
-    {
-        for (var t = o.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(o, v);
-                return;
-            }
-        }
-        throw new MissingFieldException(o.GetType().Name, field);
-    }
+    static void Set(object o, string field, object v) => o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, v);
 
     static Text Txt(string name, Transform p, string s, bool on = true)
     {
@@ -196,9 +184,8 @@ public static class IngameScene
         storm.transform.localScale = new Vector3(800, 250, 800);
         Model(storm, "Storm");
         var spawnHelper = Prop("SpawnHelper", null, 278, 278);
-        var autoGo = Go("VehicleCamera", null, on: false);
-        var autoCam = autoGo.Add<AutoCam>();
-        Go("CameraPivot", autoGo.transform, 0, 2);
+        var autoCam = Go("VehicleCamera", null, on: false).Add<AutoCam>();
+        Go("CameraPivot", autoCam.transform, 0, 2);
 
         // A vehicle, the toxic area and the player stats
         var car = Prop("Car", null, 278, 92);
@@ -218,16 +205,12 @@ public static class IngameScene
         wheelCtl.acceleration = 10;
         wheelCtl.motionVectorRenderer = Model(wheel, "Wheel");
         Box(Prop("ToxicArea", null, 200, 200), 20, 20, 20, 0, true).gameObject.Add<ToxicArea>();
-        var pm = Go("PlayerManagement");
-        pm.Add<PhotonView>();
-        pm.Add<PlayerManagement>();
+        Go("PlayerManagement").Add<PhotonView>().gameObject.Add<PlayerManagement>();
 
         // HUD
         var ui = Ui("Canvas", null);
-        var canvas = ui.gameObject;
         var time = Txt("Time", ui, "8:00");
         var stormOverlay = Img("StormOverlay", ui, false).gameObject;
-        GameObject jump = null;
         var controls = Ui("Controls", ui, false).gameObject;
         var fire = Btn("Fire", controls.transform, () => Host.PressButton("Fire"));
         var scope = Img("ScopeOverlay", ui, false);
@@ -241,8 +224,9 @@ public static class IngameScene
         Set(potion, "TutorialText", Txt("PotionTutorial", potionGo.transform, "Drink a potion to grow giant!", false).gameObject);
         var killCam = Txt("KillCam", ui, "", false).gameObject;
         var players = Txt("Players", ui, "0");
-        Set(Go("PlayerCounter", ui).Add<PlayerCounterGui>(), "text", players);
-        Set(Go("KillCounter", ui).Add<KillCounterGui>(), "text", Txt("Kills", ui, "0"));
+        Set(players.gameObject.Add<PlayerCounterGui>(), "text", players);
+        var kills = Txt("Kills", ui, "0");
+        Set(kills.gameObject.Add<KillCounterGui>(), "text", kills);
         var tut = Txt("Tutorial", ui, "");
         var tutorial = tut.gameObject.Add<Tutorial>();
         tutorial.TutorialTexts = new[] { "Kill all the bots!", "Jump from the plane and be the last one standing!", "Ride the rockets!", "", "Build with wood you collect!", "" };
@@ -267,8 +251,7 @@ public static class IngameScene
         Set(mm, "FullMapOff", Btn("CloseMap", ui, mm.ShowMap, false));
 
         // End screen and the GuiManager's parts
-        var endImg = Img("EndScreen", ui, false);
-        var end = endImg.gameObject;
+        var end = Img("EndScreen", ui, false).gameObject;
         end.Add<Animator>().enabled = false;
         var esg = end.Add<EndScreenGui>();
         var panels = new Transform[4];
@@ -283,7 +266,7 @@ public static class IngameScene
         Set(esg, "EndTexts", panels);
         Btn("Reset", end.transform, esg.Reset);
         Btn("Menu", end.transform, esg.Menu);
-        var gm = canvas.Add<GuiManager>();
+        var gm = ui.gameObject.Add<GuiManager>();
         gm.buildBtn = buildBtn;
         var reset = gm.ResetButton = Btn("Reset", ui, () => Host.PressButton("Reset"));
         reset.Add<ResetBtn>();
@@ -314,8 +297,7 @@ public static class IngameScene
         ride.deathY = -9;
 
         // Managers, the IngameManager last: its Awake counts on the others being awake
-        var spawner = Go("SpawnEnemies").Add<SpawnEnemies>();
-        mm.spawnEnemies = spawner;
+        mm.spawnEnemies = Go("SpawnEnemies").Add<SpawnEnemies>();
         var script = Go("IngameScript").Add<IngameScript>();
         script.terrain = script.GrassTerrain = ground;
         script.processingBehaviour = post;
@@ -332,7 +314,7 @@ public static class IngameScene
         im.MapCenter = mapCenter.transform;
         im.StormCylinder = storm.transform;
         im.ShowWhenJump = new[] { controls };
-        jump = Btn("Jump", ui, im.JumpBtnPress, false);
+        var jump = Btn("Jump", ui, im.JumpBtnPress, false);
         im.JumpEvent.AddListener(() => jump.SetActive(false));
         Set(im, "JumpButton", jump);
         im.Scope = scope;

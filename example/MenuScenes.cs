@@ -1,5 +1,4 @@
 // The host's scene files for Menu, Lobby, Loading and Reset: the objects the scripts look up or bind, wired in code.
-using System;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
@@ -237,14 +236,14 @@ public static class MenuScenes
 
         // GetMore: store products, restore, rewarded video.
         var more = Obj("GetMore", mt, false).transform;
-        foreach (var p in new[] { "coins100", "coins500", "noads" })
+        foreach (var p in new[] { "noads", "coins100", "coins500" })
         {
-            var b = Add<IAP_Button>("Buy_" + p, more);
+            var b = Add<IAP_Button>("Buy_" + p, p == "noads" ? main : more);
             Set(b, "ProductID", p);
             Set(b, "Price", Txt("Price", b.transform));
             On(b, b.Buy);
         }
-        var noAds = more.Find("Buy_noads").gameObject;
+        var noAds = main.Find("Buy_noads").gameObject;
         iap.myProducts[2].OnPurchase.AddListener(v => noAds.SetActive(false));
         var ppe = noAds.AddComponent<PlayerPrefsEvent>();
         ppe.KeyName = "noads";
@@ -346,15 +345,13 @@ public static class MenuScenes
         Set(mcm, "_lobbyCanvas", lobby);
         Set(lobby, "_roomListingPrefab", Resources.Load<GameObject>("RoomListing"));
         Set(lobby, "_content", Obj("Content", lobby.transform).transform);
-        var rn = Field("RoomName", lobby.transform);
-        rn.onValueChanged.AddListener(s => rn.GetComponent<RoomName>().Change());
-        rn.gameObject.AddComponent<RoomName>();
+        var rn = Field("RoomName", lobby.transform).gameObject.AddComponent<RoomName>();
+        rn.GetComponent<InputField>().onValueChanged.AddListener(s => rn.Change());
         Btn("CreateRoom", lobby.transform, lobby.OnClickCreateRoom);
         var room = Obj("CurrentRoomCanvas", ui, false).AddComponent<CurrentRoomCanvas>();
         Set(mcm, "_currentRoomCanvas", room);
-        var gt = Field("GameTime", room.transform);
-        gt.onEndEdit.AddListener(s => gt.GetComponent<SetGameTime>().Set());
-        gt.gameObject.AddComponent<SetGameTime>();
+        var gt = Field("GameTime", room.transform).gameObject.AddComponent<SetGameTime>();
+        gt.GetComponent<InputField>().onEndEdit.AddListener(s => gt.Set());
         Btn("StartMatch", room.transform, room.OnClickStartSync);
         var leave = Add<LeaveCurrentMatch>("LeaveMatch", room.transform);
         On(leave, leave.OnClick_LeaveMatch);

@@ -45,7 +45,7 @@ public static class PhotonNetwork
     }
 
     public static bool connected { get { return offline || online; } }
-    public static bool isMasterClient { get { return offline || room != null; } }
+    public static bool isMasterClient { get { return offline || room != null && room.players[0] == player; } }
     public static string playerName { get { return player.NickName; } set { player.NickName = value; } }
     public static int ServerTimestamp { get { return (int)(Time.time * 1000) + 1; } }
 
@@ -112,7 +112,7 @@ public static class PhotonNetwork
 
     static void Enter(Room r)
     {
-        r.players.Insert(0, player);
+        r.players.Add(player);
         room = r;
         insideLobby = false;
     }

@@ -526,7 +526,17 @@ namespace UnityEngine
                 Debug.LogException(x);
             }
             EndBuild();
+            DestroyDue();
             SceneManager.RaiseLoaded();
+        }
+
+        static void DestroyDue()
+        {
+            var due = timed.Where(p => p.Key <= Time.time + 1e-4f).ToArray();
+            timed.RemoveAll(p => p.Key <= Time.time + 1e-4f);
+            foreach (var p in due)
+                DestroyNow(p.Value);
+            Compact();
         }
 
         internal static void Step()
@@ -559,11 +569,7 @@ namespace UnityEngine
             Each("OnGUI");
             Host.EndGui();
             RunRoutines(true);
-            var due = timed.Where(p => p.Key <= Time.time + 1e-4f).ToArray();
-            timed.RemoveAll(p => p.Key <= Time.time + 1e-4f);
-            foreach (var p in due)
-                DestroyNow(p.Value);
-            Compact();
+            DestroyDue();
             Input.EndFrame();
             Time.Advance();
             inStep = false;

@@ -149,7 +149,7 @@ namespace UnityEngine
                 for (int j = 0; all[i].isTrigger && j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    if (j != i && !(b.isTrigger && j < i) && Overlap(box[i], box[j]))
+                    if (j != i && !(b.isTrigger && j < i) && Overlap(box[i], box[j]) && (a.GetComponentInParent<Rigidbody>() || b.GetComponentInParent<Rigidbody>()))
                     {
                         now.Add((a, b));
                         if (!touching.Contains((a, b)) && !touching.Contains((b, a)))
