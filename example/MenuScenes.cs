@@ -244,7 +244,8 @@ public static class MenuScenes
             On(b, b.Buy);
         }
         var noAds = main.Find("Buy_noads").gameObject;
-        iap.myProducts[2].OnPurchase.AddListener(v => noAds.SetActive(false));
+        // The first menu's store is kept across scenes: hide the button of the menu now loaded.
+        iap.myProducts[2].OnPurchase.AddListener(v => GameObject.Find("Buy_noads")?.SetActive(false));
         var ppe = noAds.AddComponent<PlayerPrefsEvent>();
         ppe.KeyName = "noads";
         ppe.HasSaveSystem = new UnityEvent();

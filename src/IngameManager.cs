@@ -399,6 +399,7 @@ public class IngameManager : MonoBehaviour
         if (PlayerPrefs.GetInt("Mode", 1) == 1 || PlayerPrefs.GetInt("Mode", 1) == 5)
         {
             StromImage = stromImage;
+            stormState = false;
 
             isBattleRoyale = true;
 

@@ -24,6 +24,7 @@ public class RocketRideScript : MonoBehaviour {
         ModeText.text = score + " Score";
         if (SaveSystem.GetInt("rocketrecord", 0) < score) {
             NewRecordText.SetActive(true);
+            SaveSystem.SetInt("rocketrecord", score);
         }
     }
 

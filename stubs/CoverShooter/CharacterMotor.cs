@@ -34,6 +34,24 @@ namespace CoverShooter
             };
         }
 
+        // The local player is known from Awake, inside the Instantiate call (IngameManager.Check uses it at once).
+        void Awake()
+        {
+            if (photonView.isMine && tag == "Player")
+            {
+                isMyPlayer = true;
+                myPlayer = this;
+                myPlayerT = transform;
+            }
+        }
+
+        // The asset shows the storm overlay while the local player is outside the storm's circle.
+        void Update()
+        {
+            if (isMyPlayer && IngameManager.isBattleRoyale && IngameManager.instance)
+                IngameManager.StormImageState(IsAlive && IngameManager.isOnStorm(transform.position));
+        }
+
         void Start()
         {
             var view = photonView;
@@ -44,11 +62,8 @@ namespace CoverShooter
                 if (!IngameManager.instance.Jumped.Contains(view.ownerId))
                     IngameManager.instance.Jumped.Add(view.ownerId);
             }
-            if (view.isMine && tag == "Player")
+            if (isMyPlayer)
             {
-                isMyPlayer = true;
-                myPlayer = this;
-                myPlayerT = transform;
                 var cam = FindObjectOfType<ThirdPersonCamera>();
                 if (cam)
                     cam.Target = this;
