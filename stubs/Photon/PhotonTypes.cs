@@ -55,7 +55,6 @@ public class RoomInfo
     public string Name { get; protected set; }
     public bool IsOpen { get; set; }
     public bool IsVisible { get; set; }
-    public int PlayerCount { get { return players.Count; } }
     public ExitGames.Client.Photon.Hashtable customProperties { get { return CustomProperties; } }
 }
 

@@ -11,6 +11,5 @@ namespace UnityEngine
         public float volume = 1;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 }

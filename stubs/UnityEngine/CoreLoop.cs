@@ -504,7 +504,7 @@ namespace UnityEngine
             return v;
         }
 
-        internal static IEnumerable<Object> FindAll(Type t) => comps.Where(c => !c.dead && t.IsInstanceOfType(c) && c.go.activeInHierarchy).ToArray();
+        internal static IEnumerable<Object> FindAll(Type t) => comps.Where(c => !c.dead && t.IsInstanceOfType(c) && c.go.activeInHierarchy);
 
         // ---- scenes and the frame ----
         static void LoadNow()
@@ -590,7 +590,6 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static int sceneCountInBuildSettings => Engine.scenes.Count;
         public static Scene GetActiveScene() => new Scene { buildIndex = Engine.scene };
         public static void LoadScene(int index)
         {

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, DontSave = 52, HideAndDontSave = 61 }
+    public enum HideFlags { None = 0, DontSave = 52 }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public class Object
@@ -87,7 +87,6 @@ namespace UnityEngine
             self = v;
             Engine.Refresh(this);
         }
-        public bool CompareTag(string t) => tag == t;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type t) => Engine.Add(this, t);
@@ -137,7 +136,6 @@ namespace UnityEngine
         public Transform transform => go.tr;
         public string tag { get => go.tag; set => go.tag = value; }
         public override string name { get => go.name; set => go.name = value; }
-        public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type t) => go.GetComponent(t);
         public T[] GetComponents<T>() => go.GetComponents<T>();
@@ -167,9 +165,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator e) => Engine.StartRoutine(this, e);
-        public void StopCoroutine(Coroutine c) => Engine.StopRoutines(r => r == c);
-        public void StopCoroutine(IEnumerator e) => Engine.StopRoutines(r => r.e == e);
-        public void StopAllCoroutines() => Engine.StopRoutines(r => r.owner == this);
         public static void print(object m) => Debug.Log(m);
     }
 

@@ -71,15 +71,14 @@ namespace UnityEngine
         public static void PressMouse(int button) => Input.Press(KeyCode.Mouse0 + button);
         public static void PressButton(string name) => Input.Press(name);
 
-        static IEnumerable<T> Named<T>(string name) where T : Behaviour =>
-            Engine.objects.Where(g => !g.dead && g.name == name && g.activeInHierarchy).Select(g => g.GetComponent<T>()).Where(c => c != null && c.enabled);
+        static GameObject[] Live(string name) => Engine.objects.Where(g => !g.dead && g.name == name && g.activeInHierarchy).ToArray();
+
+        static IEnumerable<T> Named<T>(string name) where T : Behaviour => Live(name).Select(g => g.GetComponent<T>()).Where(c => c != null && c.enabled);
 
         public static bool Click(string name)
         {
-            foreach (var g in Engine.objects.ToArray())
+            foreach (var g in Live(name))
             {
-                if (g.dead || g.name != name || !g.activeInHierarchy)
-                    continue;
                 var b = g.GetComponent<Button>();
                 if (b != null && b.enabled && b.interactable)
                 {

@@ -186,7 +186,6 @@ namespace UnityEngine
         public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
         public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out var v) ? v : Vector2.zero;
         public void EnableKeyword(string keyword) => keywords.Add(keyword);
-        public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
     }
 
     public class Light : Behaviour
@@ -195,7 +194,7 @@ namespace UnityEngine
 
     public class LightmapData
     {
-        public Texture2D lightmapColor, lightmapDir;
+        public Texture2D lightmapColor;
     }
 
     public static class LightmapSettings

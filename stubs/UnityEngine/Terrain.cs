@@ -24,15 +24,6 @@ namespace UnityEngine
         public TreeInstance[] treeInstances { get { return (TreeInstance[])trees.Clone(); } set { trees = (TreeInstance[])value.Clone(); } }
         public int treeInstanceCount => trees.Length;
 
-        public float[,] GetHeights(int xBase, int yBase, int width, int height)
-        {
-            var r = new float[height, width];
-            for (int y = 0; y < height; y++)
-                for (int x = 0; x < width; x++)
-                    r[y, x] = h[yBase + y, xBase + x];
-            return r;
-        }
-
         public void SetHeights(int xBase, int yBase, float[,] heights)
         {
             for (int y = 0; y < heights.GetLength(0); y++)
@@ -62,11 +53,10 @@ namespace UnityEngine
         {
             get
             {
-                Terrain r = null;
-                foreach (var t in FindObjectsOfType<Terrain>())
-                    if (t.enabled)
-                        r = t;
-                return r;
+                for (int i = Engine.comps.Count - 1; i >= 0; i--)
+                    if (Engine.comps[i] is Terrain t && !t.dead && t.en && t.go.activeInHierarchy)
+                        return t;
+                return null;
             }
         }
 
