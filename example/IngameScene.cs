@@ -108,7 +108,12 @@ public static class IngameScene
         ground.lightmapIndex = 0;
         td.treePrototypes = new[] { new TreePrototype { prefab = Resources.Load<GameObject>("Pine") }, new TreePrototype { prefab = Resources.Load<GameObject>("Oak") } };
         var mst = tGo.Add<ManageShadowOnTerrain>();
-        tGo.Add<RemoveTree>();
+
+        // A wood beside the island, its terrain trees without TreeScript objects: RemoveTree thins it
+        var woods = Go("Woods", null, 570, -20, 0).Add<Terrain>();
+        woods.terrainData = new TerrainData { name = "WoodsData", size = new Vector3(100, 60, 100), treePrototypes = td.treePrototypes };
+        woods.terrainData.treeInstances = Enumerable.Range(0, 8).Select(i => new TreeInstance { position = new Vector3(0.1f * i + 0.1f, 0, 0.5f), widthScale = 1, heightScale = 1, color = Color.white, lightmapColor = Color.white, prototypeIndex = i % 2 }).ToArray();
+        woods.gameObject.Add<RemoveTree>();
 
         // Trees (terrain instances with a TreeScript each) and the lightmap with their shadows
         var lightmap = new Texture2D(256, 256);

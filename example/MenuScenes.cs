@@ -139,11 +139,13 @@ public static class MenuScenes
         ms.RecordText = Txt("Record", ms.transform);
         ms.ModeElements = new MainScript.Elements[6];
         for (int i = 0; i < 6; i++)
-            ms.ModeElements[i] = new MainScript.Elements { e = new[] { Txt("Mode" + i, ms.transform, ModeNames[i]).gameObject } };
+        {
+            var name = Txt("Mode" + i, ms.transform, ModeNames[i]).gameObject;
+            ms.ModeElements[i] = new MainScript.Elements { e = i == 2 || i == 3 || i == 5 ? new[] { name, ms.RecordText.gameObject } : new[] { name } };
+        }
         ms.OnlineAlert = Obj("OnlineAlert", ms.transform, false);
         Btn("NextMode", main, ms.NextSelectMode);
         ms.StartBtn = Btn("Play", main, menu.Play);
-        Btn("Online", main, () => { PlayerPrefs.SetInt("Mode", (int)GameType.Multiplayers_Royale); menu.Play(); });
         foreach (string m in new[] { "Shop", "SelectWeapons", "Settings", "GetMore", "DailyReward" })
         {
             string n = m;

@@ -85,7 +85,7 @@ public class MenuScript : MonoBehaviour
             SaveSystem.SaveToDisk();
         }
 
-        if (PlayerPrefs.GetInt("getmoreopened") == 0)
+        if (PlayerPrefs.GetInt("getmoreopened") == 1)
         {
             InstagramAlert.SetActive(false);
         }
@@ -242,8 +242,8 @@ public class MenuScript : MonoBehaviour
 
 
         StartCoroutine(MoneyAddWait());
-        // The default of 1 hides the reward alert when the key was never set.
-        if (PlayerPrefs.GetInt("DailyRewardOpened", 1) == 1)
+        // The default of 0 hides the reward alert when the key was never set.
+        if (PlayerPrefs.GetInt("DailyRewardOpened", 0) == 0)
         {
             RewardAlert.SetActive(false);
         }

@@ -24,6 +24,7 @@ public class PlayerNetwork : MonoBehaviour
 
         Instance = this;
         PhotonView = GetComponent<PhotonView>();
+        PhotonNetwork.automaticallySyncScene = true;
         DontDestroyOnLoad(gameObject);
 
         SceneManager.sceneLoaded -= OnSceneLoaded;
@@ -41,7 +42,7 @@ public class PlayerNetwork : MonoBehaviour
             PhotonNetwork.playerName = PlayerPrefs.GetString("yourID") + "|" + PlayerPrefs.GetString("yourname");
             PhotonNetwork.ConnectUsingSettings("1.0");
         }
-        if (scene.name.StartsWith("Ingame") && PhotonNetwork.isMasterClient && PlayerManagement.Instance)
+        if (scene.name.StartsWith("Ingame") && !PhotonNetwork.offlineMode && PhotonNetwork.isMasterClient && PlayerManagement.Instance)
         {
             foreach (PhotonPlayer player in PhotonNetwork.playerList)
             {

@@ -10,6 +10,7 @@ using UnityEngine;
 public static class SaveSystem
 {
     private static Dictionary<string, object> data;
+    private static string loadedFrom;
 
     private static string FilePath
     {
@@ -20,7 +21,7 @@ public static class SaveSystem
     {
         get
         {
-            if (data == null)
+            if (data == null || loadedFrom != Application.persistentDataPath)
             {
                 Load();
             }
@@ -31,6 +32,7 @@ public static class SaveSystem
     private static void Load()
     {
         data = new Dictionary<string, object>();
+        loadedFrom = Application.persistentDataPath;
         if (File.Exists(FilePath))
         {
             JsonData json = JsonMapper.ToObject(File.ReadAllText(FilePath));
@@ -43,16 +45,8 @@ public static class SaveSystem
             }
         }
 
-        // A new world (Host.Reset) has a new persistentDataPath, so the cache is dropped.
         Application.quitting -= SaveToDisk;
         Application.quitting += SaveToDisk;
-        Host.Resetting -= Drop;
-        Host.Resetting += Drop;
-    }
-
-    private static void Drop()
-    {
-        data = null;
     }
 
     public static void SaveToDisk()

@@ -1,11 +1,10 @@
 using UnityEngine;
+using UnityEngine.Advertisements;
 
 public class UnityAds : MonoBehaviour {
 
-    /// <summary>
-    /// Does nothing, so callers never get an ad.
-    /// </summary>
     public static void ShowDefaultAd()
     {
+        Advertisement.Show();
     }
 }

@@ -22,8 +22,8 @@ public class MatchPartsTests
 
     static PhotonPlayer[] Online(params string[] remotes)
     {
-        World.Start();
-        World.Click("Online");
+        World.Start(d => PlayerPrefs.SetInt("Mode", 5));
+        World.Click("Play");
         Host.Step();
         World.Click("CreateRoom");
         var r = remotes.Select(PhotonHost.AddRemotePlayer).ToArray();
@@ -100,6 +100,8 @@ public class MatchPartsTests
         Me.position = new Vector3(-5.3f, -7.6f, 385.15f);
         Host.Step();
         Assert.Equal(-60.3f, UnityEngine.Object.FindObjectOfType<RocketRideScript>().Boxes.Min(b => b.position.x), 2);
+        Host.Run(20);
+        Assert.All(UnityEngine.Object.FindObjectsOfType<Projectile>(), r => Assert.True(r.transform.position.x > Me.position.x - 41));
         Me.position = new Vector3(-5.3f, -10, 385.15f);
         Host.Step();
         Assert.False(CharacterMotor.myPlayer.IsAlive);
@@ -182,24 +184,37 @@ public class MatchPartsTests
         Assert.True(IngameManager.instance.DeathTimes.ContainsKey(bob.ID));
         PhotonNetwork.Disconnect();
         Host.Step();
+        Host.Step();
         Assert.Equal("Menu", Host.SceneName);
-        Assert.Equal("Disconnected from the server", World.Text("DisconnectedPanel(Clone)/Label"));
+        Assert.Equal("Disconnected from the server", Assert.Single(Host.Texts(), t => t.Contains("DisconnectedPanel")).Split(": ")[1]);
     }
 
     [Fact]
     public void Job28_ToxicArea()
     {
+        void Enter(int times)
+        {
+            for (int i = 0; i < times; i++)
+            {
+                Me.position = At("ToxicArea");
+                Host.Step();
+                Me.position = At("ToxicArea", 40);
+                Host.Step();
+            }
+        }
         Online();
         Jump();
-        for (int i = 0; i < 3; i++)
-        {
-            Assert.True(CharacterMotor.myPlayer.IsAlive);
-            Me.position = At("ToxicArea");
-            Host.Step();
-            Me.position = At("ToxicArea", 40);
-            Host.Step();
-        }
+        Enter(2);
+        Assert.True(CharacterMotor.myPlayer.IsAlive);
+        Enter(1);
         Assert.False(CharacterMotor.myPlayer.IsAlive);
+        SceneManager.LoadScene("Menu");
+        Host.Step();
+        World.Click("NextMode");
+        World.Click("Play");
+        Host.Run(0.1f);
+        Enter(3);
+        Assert.True(CharacterMotor.myPlayer.IsAlive);
     }
 
     [Fact]

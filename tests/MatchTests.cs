@@ -28,8 +28,8 @@ public class MatchTests
 
     static PhotonPlayer[] Online(params string[] names)
     {
-        World.Start();
-        World.Click("Online");
+        World.Start(d => PlayerPrefs.SetInt("Mode", 5));
+        World.Click("Play");
         World.Click("CreateRoom");
         var r = names.Select(PhotonHost.AddRemotePlayer).ToArray();
         World.Click("StartMatch");
@@ -62,12 +62,12 @@ public class MatchTests
     [Fact]
     public void Job12_OnlineLobby()
     {
-        World.Start();
-        World.Click("Online");
+        World.Start(d => PlayerPrefs.SetInt("Mode", 5));
+        World.Click("Play");
         Assert.Equal("Lobby", Host.SceneName);
         World.Click("Back");
         Assert.Equal("Menu", Host.SceneName);
-        World.Click("Online");
+        World.Click("Play");
         PhotonHost.AddLobbyRoom("Far", 2);
         Host.Step();
         Assert.Equal("Far", World.Text("Content/Far/RoomNameText"));
@@ -77,7 +77,7 @@ public class MatchTests
         World.Click("LeaveMatch");
         Assert.Equal("Menu", Host.SceneName);
         Assert.Null(PhotonNetwork.room);
-        World.Click("Online");
+        World.Click("Play");
         Assert.True(Host.Type("RoomName", "Mine"));
         Assert.Equal("Mine", PlayerPrefs.GetString("RoomName"));
         World.Click("CreateRoom");
@@ -91,6 +91,19 @@ public class MatchTests
         Assert.False(PhotonNetwork.room.IsOpen);
         Assert.Equal("2:00", World.Text("Canvas/Time"));
         Assert.Equal("2", World.Text("Canvas/Players"));
+    }
+
+    [Fact]
+    public void Job12_GuestsFollowTheMasterIntoTheMatch()
+    {
+        World.Start(d => PlayerPrefs.SetInt("Mode", 5));
+        World.Click("Play");
+        PhotonHost.AddLobbyRoom("Far", 2);
+        Host.Step();
+        World.Click("Far");
+        PhotonHost.MasterLoadsLevel(3);
+        Host.Step();
+        Assert.Equal("Ingame", Host.SceneName);
     }
 
     [Theory]
@@ -321,8 +334,9 @@ public class MatchTests
     {
         Match(4);
         var data = Go("Terrain").GetComponent<Terrain>().terrainData;
-        Assert.Equal(6, data.treeInstances.Count(t => t.position != Vector3.zero));
-        int id = Enumerable.Range(0, 12).First(i => data.treeInstances[i].position != Vector3.zero);
+        Assert.Equal(12, data.treeInstances.Count(t => t.position != Vector3.zero));
+        Assert.Equal(4, Go("Woods").GetComponent<Terrain>().terrainData.treeInstances.Count(t => t.position != Vector3.zero));
+        int id = 5;
         var tree = Go("Tree" + id);
         var at = tree.transform.position;
         Blast(at + Vector3.right, Me);
@@ -473,6 +487,10 @@ public class MatchTests
         Assert.Equal("1 kills!", World.Text("Lose/Kills"));
         Assert.Equal(2, SaveSystem.GetInt("wam"));
         Assert.Equal(20, SaveSystem.GetInt("wax"));
+        World.Click("Menu");
+        Host.Step();
+        Assert.Equal("Menu", Host.SceneName);
+        Assert.Null(World.Text("DisconnectedPanel(Clone)/Label"));
         r = Online("2|Ann");
         PhotonHost.RemoveRemotePlayer(r[0]);
         Host.Run(4.9f);

@@ -36,6 +36,7 @@ public class MenuTests
         Assert.Equal("Character 0", World.Text("MenuCharacter0(Clone)/Label"));
         Assert.Equal(1, SaveSystem.GetInt("Daily"));
         Assert.Equal(1, PlayerPrefs.GetInt("DailyRewardOpened"));
+        Assert.Equal("!", World.Text("OpenDailyReward/RewardAlert"));
         Load("Menu");
         Assert.Equal(1, SaveSystem.GetInt("Daily"));
         Assert.Null(World.Text("DisconnectedPanel(Clone)/Label"));
@@ -49,21 +50,27 @@ public class MenuTests
         SaveSystem.SetInt("wam", 50);
         SaveSystem.SetInt("wax", 30);
         PlayerPrefs.SetInt("showAds", 1);
+        TextWriter console = Console.Out, log = new StringWriter();
+        Console.SetOut(log);
         Load("Menu");
         Assert.Contains("\"wam\":50", File.ReadAllText(Path.Combine(dir, "save.json")));
         Assert.Equal("0", Money);
-        Host.Run(1.1f);
+        Host.Run(0.9f);
+        Assert.DoesNotContain("Ads: default ad", log.ToString());
+        Host.Run(0.2f);
         Assert.Equal(("50", "0 XP"), (Money, World.Text("MoneyPanel/Xp")));
         Assert.Equal((0, 0), (SaveSystem.GetInt("wam"), PlayerPrefs.GetInt("showAds")));
         Host.Run(1);
         Assert.Equal(("50", "30 XP"), (Money, World.Text("MoneyPanel/Xp")));
         Assert.Equal(0, SaveSystem.GetInt("wax"));
+        Console.SetOut(console);
+        Assert.Single(log.ToString().Split('\n'), l => l.Contains("Ads: default ad"));
     }
 
     [Fact]
     public void Job03_MenuNavigation()
     {
-        World.Start(d => { PlayerPrefs.SetInt("getmoreopened", 1); PlayerPrefs.SetInt("DailyRewardOpened", 0); });
+        World.Start(d => PlayerPrefs.SetInt("DailyRewardOpened", 1));
         Assert.Equal("!", World.Text("OpenGetMore/InstagramAlert"));
         Assert.Equal("!", World.Text("OpenDailyReward/RewardAlert"));
         World.Click("OpenSelectWeapons");
@@ -79,6 +86,9 @@ public class MenuTests
         }
         World.Click("OpenMain");
         Assert.NotNull(World.Text("GameMode"));
+        Assert.Null(World.Text("InstagramAlert"));
+        Assert.Null(World.Text("RewardAlert"));
+        Load("Menu");
         Assert.Null(World.Text("InstagramAlert"));
         Assert.Null(World.Text("RewardAlert"));
     }
@@ -131,10 +141,9 @@ public class MenuTests
         {
             World.Click("NextMode");
             Assert.Equal("Mode" + m, Host.Texts().Single(t => t.Contains("ModeSelect/Mode")).Split(": ")[0].Split('/').Last());
-            return PlayerPrefs.GetInt("Mode") + " " + World.Text("ModeSelect/GameMode");
+            return PlayerPrefs.GetInt("Mode") + " " + World.Text("ModeSelect/GameMode") + " " + World.Text("ModeSelect/Record");
         }).ToArray();
-        Assert.Equal(new[] { "3 模式: 无尽之战", "4 模式: 建筑", "0 模式: 玩家对决机器人", "1 模式: 大逃杀" }, seen);
-        Assert.Equal("记录: 7 击杀", World.Text("ModeSelect/Record"));
+        Assert.Equal(new[] { "3 模式: 无尽之战 记录: 7 击杀", "4 模式: 建筑 ", "0 模式: 玩家对决机器人 ", "1 模式: 大逃杀 " }, seen);
     }
 
     [Fact]
@@ -146,11 +155,10 @@ public class MenuTests
         Assert.True(PhotonNetwork.offlineMode);
         Host.Step();
         Assert.Equal("Ingame", Host.SceneName);
-        World.Start();
-        World.Click("Online");
+        World.Start(d => PlayerPrefs.SetInt("Mode", 5));
+        World.Click("Play");
         Assert.Equal("Lobby", Host.SceneName);
         Assert.False(PhotonNetwork.offlineMode);
-        Assert.Equal(5, PlayerPrefs.GetInt("Mode"));
     }
 
     [Fact]
@@ -231,7 +239,7 @@ public class MenuTests
     [Fact]
     public void Job09_Fields()
     {
-        World.Start(d => PlayerPrefs.SetInt("gametime", 12));
+        World.Start(d => { PlayerPrefs.SetInt("gametime", 12); PlayerPrefs.SetInt("Mode", 5); });
         string name = World.Text("PlayerName/Text");
         Assert.Matches(@"^Player\d{1,4}$", name);
         Assert.Equal(name, PlayerPrefs.GetString("yourname"));
@@ -244,7 +252,7 @@ public class MenuTests
         Assert.Equal(20, PlayerPrefs.GetInt("gametime"));
         World.Click("OpenMain");
         Assert.Equal("Bob", World.Text("PlayerName/Text"));
-        World.Click("Online");
+        World.Click("Play");
         Host.Step();
         Assert.Matches(@"^Room\d+$", World.Text("RoomName/Text"));
         Host.Type("RoomName", "Den");

@@ -208,7 +208,7 @@ namespace CoverShooter
 					Vector3 posi = transform.position;
 					// Ride mode removes rockets 40 m behind the player and raycasts only within 1
 					// m of the player's z.
-					if (posi.z - Player.position.z < -40)
+					if (posi.x - Player.position.x < -40)
 						Destroy(gameObject);
 					
 					if (Mathf.Abs(Player.position.z - transform.position.z) > 1)

@@ -5,6 +5,11 @@ using UnityEngine;
 namespace UnityEngine.Advertisements
 {
     public enum ShowResult { Failed, Skipped, Finished }
+
+    public static class Advertisement
+    {
+        public static void Show() { Debug.Log("Ads: default ad"); }
+    }
 }
 
 public class YAdsController : MonoBehaviour

@@ -20,6 +20,13 @@ public static class PhotonHost
         PhotonNetwork.SendMonoMessage("OnPhotonPlayerDisconnected", remote);
     }
 
+    // The room's remote master loads a level; with automaticallySyncScene on, this client follows.
+    public static void MasterLoadsLevel(int level)
+    {
+        if (PhotonNetwork.room != null && PhotonNetwork.automaticallySyncScene)
+            UnityEngine.SceneManagement.SceneManager.LoadScene(level);
+    }
+
     public static Room AddLobbyRoom(string name, int playerCount)
     {
         var r = new Room(name);

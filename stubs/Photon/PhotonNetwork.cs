@@ -10,7 +10,7 @@ public static class PhotonNetwork
 {
     internal static readonly List<Room> rooms = new List<Room>();
     internal static int nextPlayerId;
-    static int lastViewId;
+    static int lastViewId, disconnectedAt;
     static bool offline, online;
 
     public static Room room { get; private set; }
@@ -21,6 +21,7 @@ public static class PhotonNetwork
     {
         Reset();
         Host.Resetting += Reset;
+        Host.Updating += Dispatch;
     }
 
     static void Reset()
@@ -30,7 +31,17 @@ public static class PhotonNetwork
         player = new PhotonPlayer(1, "");
         nextPlayerId = 2;
         lastViewId = 0;
-        offline = online = insideLobby = false;
+        disconnectedAt = -1;
+        offline = online = insideLobby = automaticallySyncScene = false;
+    }
+
+    // PUN's message queue: OnDisconnectedFromPhoton arrives on a later frame, after a pending scene load.
+    static void Dispatch()
+    {
+        if (disconnectedAt < 0 || Time.frameCount <= disconnectedAt || Engine.pending >= 0)
+            return;
+        disconnectedAt = -1;
+        SendMonoMessage("OnDisconnectedFromPhoton");
     }
 
     public static bool offlineMode
@@ -44,6 +55,7 @@ public static class PhotonNetwork
         }
     }
 
+    public static bool automaticallySyncScene { get; set; }
     public static bool connected { get { return offline || online; } }
     public static bool isMasterClient { get { return offline || room != null && room.players[0] == player; } }
     public static string playerName { get { return player.NickName; } set { player.NickName = value; } }
@@ -72,7 +84,7 @@ public static class PhotonNetwork
             rooms.Remove(room);
         room = null;
         offline = online = insideLobby = false;
-        SendMonoMessage("OnDisconnectedFromPhoton");
+        disconnectedAt = Time.frameCount - (Engine.inStep ? 0 : 1);
     }
 
     static void JoinLobby()

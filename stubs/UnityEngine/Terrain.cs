@@ -53,8 +53,8 @@ namespace UnityEngine
         {
             get
             {
-                for (int i = Engine.comps.Count - 1; i >= 0; i--)
-                    if (Engine.comps[i] is Terrain t && !t.dead && t.en && t.go.activeInHierarchy)
+                foreach (var c in Engine.comps)
+                    if (c is Terrain t && !t.dead && t.en && t.go.activeInHierarchy)
                         return t;
                 return null;
             }
