@@ -389,17 +389,28 @@ public class MatchPartsTests
     }
 
     [Fact]
-    public void Leavers_OnlyThoseWhoHaveNotJumpedAreCountedOut()
+    public void Leavers_AreCountedOutOnce_BeforeJumpingOrThroughTheirCharacter()
     {
-        var r = Online("7|Bob", "8|Ann");
-        PhotonHost.Instantiate(r[1], "Player0", At("SpawnHelper"), Quaternion.identity, new object[] { 0, 0, 0, 0 });
-        Host.Run(0.5f);
-        Assert.Equal("3", World.Text("Players"));
+        var r = Online("7|Bob", "8|Ann", "9|Cid");
+        foreach (var p in r.Skip(1))
+            PhotonHost.Instantiate(p, "Player0", At("SpawnHelper"), Quaternion.identity, new object[] { 0, 0, 0, 0 });
+        Jump();
+        Assert.Equal("4", World.Text("Players"));
         PhotonHost.RemoveRemotePlayer(r[0]);
         PhotonHost.RemoveRemotePlayer(r[1]);
         Host.Step();
         Assert.Equal("2", World.Text("Players"));
-        Assert.Equal(new[] { r[0].ID }, IngameManager.instance.DeathTimes.Keys);
+        Assert.Equal(new[] { r[0].ID, r[1].ID }, IngameManager.instance.DeathTimes.Keys.Order());
         Assert.Equal(new[] { "Ann Disconnected", "Bob Disconnected" }, Find("Events").transform.Cast<Transform>().Select(t => t.GetComponent<Text>().text));
+        CharacterMotor.myPlayer.photonView.RPC("OnHitPhoton", PhotonTargets.All, Vector3.zero, 500f, r[2].ID);
+        Host.Run(5.6f);
+        Assert.Equal("9|Cid", World.Text("Canvas/KillCam"));
+
+        r = Online("7|Bob");
+        PhotonHost.Instantiate(r[0], "Player0", At("SpawnHelper"), Quaternion.identity, new object[] { 0, 0, 0, 0 });
+        Jump();
+        PhotonHost.RemoveRemotePlayer(r[0]);
+        Host.Run(8.5f);
+        Assert.Equal("0 kills!", World.Text("Win/Kills"));
     }
 }

@@ -27,18 +27,24 @@ namespace CoverShooter
             killerID = attackerId;
             motor.IsAlive = false;
             gameObject.SendMessage("OnDead", SendMessageOptions.DontRequireReceiver);
-            var counter = FindObjectOfType<PlayerCounterGui>();
-            if (counter)
-                counter.Del();
-            int owner = motor.photonView.ownerId;
-            if (!PhotonNetwork.offlineMode && IngameManager.instance && !IngameManager.instance.DeathTimes.ContainsKey(owner))
-                IngameManager.instance.DeathTimes.Add(owner, PhotonNetwork.ServerTimestamp);
+            CountOut(motor);
             if (byMyPlayer && !motor.isMyPlayer)
             {
                 var kills = FindObjectOfType<KillCounterGui>();
                 if (kills)
                     kills.Add();
             }
+        }
+
+        // A death, or a leaver's character destroyed alive: off the player counter, its death time online, off the minimap.
+        internal void CountOut(CharacterMotor motor)
+        {
+            var counter = FindObjectOfType<PlayerCounterGui>();
+            if (counter)
+                counter.Del();
+            int owner = motor.photonView.ownerId;
+            if (!PhotonNetwork.offlineMode && IngameManager.instance && !IngameManager.instance.DeathTimes.ContainsKey(owner))
+                IngameManager.instance.DeathTimes.Add(owner, PhotonNetwork.ServerTimestamp);
             if (!motor.isMyPlayer && FindObjectOfType<MiniMapScript>())
                 MiniMapScript.UnRegister(transform);
         }

@@ -69,5 +69,18 @@ namespace CoverShooter
                     cam.Target = this;
             }
         }
+
+        // PUN destroys a leaver's character: it leaves the match's list and, still alive, is counted out (not when a scene unloads).
+        void OnDestroy()
+        {
+            if (!IngameManager.instance)
+                return;
+            IngameManager.instance.CharacterMotors.Remove(this);
+            if (IsAlive && Engine.pending < 0)
+            {
+                IsAlive = false;
+                GetComponent<CharacterHealth>().CountOut(this);
+            }
+        }
     }
 }

@@ -7,7 +7,6 @@ namespace DG.Tweening
 {
     public enum Ease
     {
-        Linear,
         OutQuad,
         OutElastic
     }
@@ -72,8 +71,6 @@ namespace DG.Tweening
         {
             switch (ease)
             {
-                case Ease.Linear:
-                    return p;
                 case Ease.OutElastic:
                     if (p <= 0f || p >= 1f)
                         return p;
@@ -90,11 +87,6 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
             return new Tweener(target, endValue, duration);
-        }
-
-        public static Tweener DOScale(this Transform target, float endValue, float duration)
-        {
-            return new Tweener(target, new Vector3(endValue, endValue, endValue), duration);
         }
 
         public static int DOKill(this Component target, bool complete = false)

@@ -190,11 +190,6 @@ public static class PhotonNetwork
         Object.Destroy(targetView.gameObject);
     }
 
-    public static void Destroy(GameObject targetGo)
-    {
-        Object.Destroy(targetGo);
-    }
-
     internal static PhotonPlayer FindPlayer(int id)
     {
         return id == player.ID ? player : room == null ? null : room.players.Find(p => p.ID == id);

@@ -23,16 +23,6 @@ public class PunRPC : Attribute
 
 public struct PhotonMessageInfo
 {
-    public readonly PhotonPlayer sender;
-    public readonly double timestamp;
-    public readonly PhotonView photonView;
-
-    public PhotonMessageInfo(PhotonPlayer player, int timestamp, PhotonView view)
-    {
-        sender = player;
-        this.timestamp = timestamp / 1000.0;
-        photonView = view;
-    }
 }
 
 public class PhotonPlayer

@@ -20,11 +20,6 @@ public class PhotonView : MonoBehaviour
         ownerId = newOwner.ID;
     }
 
-    public void TransferOwnership(int newOwnerId)
-    {
-        ownerId = newOwnerId;
-    }
-
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
         if (target != PhotonTargets.Others && target != PhotonTargets.OthersBuffered)
@@ -40,7 +35,7 @@ public class PhotonView : MonoBehaviour
     void Execute(string methodName, object[] args)
     {
         bool found = false;
-        var info = new PhotonMessageInfo(PhotonNetwork.player, PhotonNetwork.ServerTimestamp, this);
+        var info = new PhotonMessageInfo();
         foreach (var b in GetComponents<MonoBehaviour>())
         {
             foreach (var m in PhotonNetwork.Methods(b.GetType(), methodName))

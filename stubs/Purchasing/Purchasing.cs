@@ -6,9 +6,9 @@ using LitJson;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { Consumable, NonConsumable }
     public enum PurchaseProcessingResult { Complete, Pending }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum PurchaseFailureReason { ProductUnavailable = 2, PaymentDeclined = 5 }
     public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
 
     public interface IStoreListener
@@ -41,7 +41,6 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; internal set; }
-        public ProductType type { get; internal set; }
     }
 
     public class ProductMetadata
@@ -85,7 +84,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            definitions.Add(new ProductDefinition { id = id, type = type });
+            definitions.Add(new ProductDefinition { id = id });
             return this;
         }
     }
@@ -111,7 +110,7 @@ namespace UnityEngine.Purchasing
                 string key = d.id.Substring(d.id.LastIndexOf('.') + 1);
                 string[] c;
                 if (!catalog.TryGetValue(d.id, out c) && !catalog.TryGetValue(key, out c))
-                    c = new[] { key, "", "$0.99" };
+                    continue;
                 store.products.list.Add(new Product { definition = d, metadata = new ProductMetadata { localizedTitle = c[0], localizedDescription = c[1], localizedPriceString = c[2] } });
             }
             Debug.Log("Store: initialized with " + store.products.list.Count + " products");

@@ -12,7 +12,6 @@ namespace UnityEngine.AI
     public class NavMeshPath
     {
         public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
-        public Vector3[] corners { get; internal set; } = new Vector3[0];
     }
 
     public static class NavMesh
@@ -48,11 +47,9 @@ namespace UnityEngine.AI
         {
             var t = Terrain.activeTerrain;
             path.status = NavMeshPathStatus.PathInvalid;
-            path.corners = new Vector3[0];
             if (t == null || !On(t, sourcePosition))
                 return false;
             path.status = On(t, targetPosition) ? NavMeshPathStatus.PathComplete : NavMeshPathStatus.PathPartial;
-            path.corners = new[] { sourcePosition, Surface(t, targetPosition) };
             return true;
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's audio (UnityEngine): sources keep their playing state, nothing is heard.
+// Stand-in for the Unity engine's audio (UnityEngine): nothing is heard.
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -7,9 +7,7 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public float volume = 1;
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
+        public void Play() { }
     }
 }

@@ -510,10 +510,10 @@ namespace UnityEngine
         static void LoadNow()
         {
             int i = pending;
-            pending = -1;
             foreach (var g in objects.ToArray())
                 if (!g.dead && g.tr.par == null && !g.ddol && !g.asset)
                     DestroyNow(g);
+            pending = -1;
             Compact();
             scene = i;
             building = true;

@@ -33,7 +33,6 @@ namespace UnityEngine
                 Engine.DestroyLater(o, t);
         }
         public static void DestroyImmediate(Object o) => Engine.DestroyNow(o);
-        public static void DestroyImmediate(Object o, bool allowAssets) => Engine.DestroyNow(o);
         public static void DontDestroyOnLoad(Object o)
         {
             var g = o as GameObject ?? (o as Component)?.gameObject;
@@ -43,14 +42,11 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T o) where T : Object => (T)Engine.Clone(o, null, false, null, null);
         public static T Instantiate<T>(T o, Transform parent) where T : Object => (T)Engine.Clone(o, parent, false, null, null);
-        public static T Instantiate<T>(T o, Transform parent, bool worldStays) where T : Object => (T)Engine.Clone(o, parent, worldStays, null, null);
         public static T Instantiate<T>(T o, Vector3 pos, Quaternion rot) where T : Object => (T)Engine.Clone(o, null, false, pos, rot);
-        public static T Instantiate<T>(T o, Vector3 pos, Quaternion rot, Transform parent) where T : Object => (T)Engine.Clone(o, parent, false, pos, rot);
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindAll(typeof(T)).Cast<T>().ToArray();
         public static Object FindObjectOfType(Type t) => Engine.FindAll(t).FirstOrDefault();
-        public static Object[] FindObjectsOfType(Type t) => Engine.FindAll(t).ToArray();
     }
 
     public sealed class GameObject : Object
@@ -70,11 +66,6 @@ namespace UnityEngine
         }
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) => Engine.Refresh(this);
-        public GameObject(string name, params Type[] types) : this(name)
-        {
-            foreach (var t in types)
-                AddComponent(t);
-        }
 
         public Transform transform => tr;
         public GameObject gameObject => this;
@@ -201,7 +192,7 @@ namespace UnityEngine
             get => par == null ? lr : par.rotation * lr;
             set => lr = par == null ? value : Quaternion.Inverse(par.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 lossyScale => par == null ? ls : Vector3.Scale(par.lossyScale, ls);
         public Vector3 forward => rotation * Vector3.forward;
 

@@ -14,13 +14,11 @@ namespace UnityEngine
     public static class GUI
     {
         public static void Box(Rect position, string text) { }
-        public static void Label(Rect position, string text) { }
         public static bool Button(Rect position, string text) => Host.TakeGuiClick(text);
     }
 
     public static class GUILayout
     {
-        public static void Label(string text, params GUILayoutOption[] options) { }
         public static bool Button(string text, params GUILayoutOption[] options) => Host.TakeGuiClick(text);
     }
 }

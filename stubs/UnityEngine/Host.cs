@@ -118,7 +118,6 @@ namespace UnityEngine
         }
 
         public static void SetMemory(int mb) => SystemInfo.memory = mb;
-        public static void SetIdentifier(string id) => Application.identifier = id;
         public static string SceneName => SceneManager.GetActiveScene().name ?? "";
 
         public static List<string> Texts()

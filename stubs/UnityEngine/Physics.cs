@@ -14,7 +14,6 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Vector3 point, normal;
         public float distance;
         public Collider collider;
         public Transform transform => collider != null ? collider.transform : null;
@@ -99,7 +98,6 @@ namespace UnityEngine
             {
                 var b = c.bounds;
                 float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
-                int axis = 0;
                 for (int i = 0; i < 3; i++)
                 {
                     if (Mathf.Abs(d[i]) < 1e-8f)
@@ -111,18 +109,12 @@ namespace UnityEngine
                     float t1 = (b.min[i] - origin[i]) / d[i], t2 = (b.max[i] - origin[i]) / d[i];
                     if (t1 > t2)
                         (t1, t2) = (t2, t1);
-                    if (t1 > enter)
-                    {
-                        enter = t1;
-                        axis = i;
-                    }
+                    enter = Mathf.Max(enter, t1);
                     exit = Mathf.Min(exit, t2);
                 }
                 if (enter < 0 || enter > exit || enter > maxDistance || (hitInfo.collider != null && enter >= hitInfo.distance))
                     continue;
-                var n = Vector3.zero;
-                n[axis] = d[axis] > 0 ? -1 : 1;
-                hitInfo = new RaycastHit { point = origin + d * enter, normal = n, distance = enter, collider = c };
+                hitInfo = new RaycastHit { distance = enter, collider = c };
             }
             return hitInfo.collider != null;
         }

@@ -54,9 +54,7 @@ namespace UnityEngine
             set { var a = mats.Length > 0 ? (Material[])mats.Clone() : new Material[1]; a[0] = value; mats = a; }
         }
 
-        public Material[] sharedMaterials { get { return (Material[])mats.Clone(); } set { mats = (Material[])value.Clone(); } }
         public Material material { get { return Own(0); } set { sharedMaterial = value; } }
-        public Material[] materials { get { for (int i = 0; i < mats.Length; i++) Own(i); return sharedMaterials; } set { sharedMaterials = value; } }
 
         Material Own(int i)
         {
@@ -101,7 +99,6 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh sharedMesh;
-        public Mesh mesh { get { return sharedMesh ?? (sharedMesh = new Mesh()); } set { sharedMesh = value; } }
     }
 
     public class Mesh : Object
@@ -176,10 +173,8 @@ namespace UnityEngine
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public void SetColor(string name, Color value) => colors[Shader.PropertyToID(name)] = value;
-        public void SetColor(int nameID, Color value) => colors[nameID] = value;
         public Color GetColor(string name) => GetColor(Shader.PropertyToID(name));
         public Color GetColor(int nameID) => colors.TryGetValue(nameID, out var c) ? c : default;
-        public void SetFloat(string name, float value) => floats[Shader.PropertyToID(name)] = value;
         public void SetFloat(int nameID, float value) => floats[nameID] = value;
         public float GetFloat(string name) => GetFloat(Shader.PropertyToID(name));
         public float GetFloat(int nameID) => floats.TryGetValue(nameID, out var f) ? f : 0;

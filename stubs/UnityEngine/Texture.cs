@@ -5,7 +5,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32, ARGB32 }
+    public enum TextureFormat { RGBA32 = 4, ARGB32 }
 
     public class Texture : Object
     {
