@@ -166,9 +166,6 @@ public static class IngameScene
         Go("Sky", null, 278, 0, 278).Add<GradientSkyObject>();
         var mill = Prop("Windmill", null, 240, 300);
         Set(Model(Go("Blades", mill.transform, 0, 8), "Blades").gameObject.Add<RotateObject>(), "Rotate", new Vector3(0, 0, 2));
-        var pool = Go("Pool");
-        var effect = new Pool.Effect { objs = Enumerable.Range(0, 3).Select(i => Go("Explosion" + i, pool.transform, on: false)).ToArray() };
-        Set(pool.Add<Pool>(), "effects", new[] { effect });
         var face = Go("Face", null, 278, 3, 278);
         face.Add<Animator>();
         var fu = face.Add<FaceUpdate>();
@@ -389,7 +386,6 @@ public static class IngameScene
             sm.Body = p.GetComponentInChildren<SkinnedMeshRenderer>(true);
             sm.Hats = Enumerable.Range(0, Looks).Select(i => Go("Hat" + i, p.transform, 0, 1.8f)).ToArray();
             sm.Skins = Enumerable.Range(0, Looks).Select(i => Mat("Skin" + i)).ToArray();
-            Go("Flashlight", p.transform, 0.3f, 1.4f, 0.3f).Add<Flashlight>();
             Go("Grenade", p.transform, -0.3f, 1).Add<Grenade>();
         }
         Character("Enemy", "Enemy");

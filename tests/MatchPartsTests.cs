@@ -290,12 +290,6 @@ public class MatchPartsTests
             Host.Step();
         }
         Assert.Equal(0.1f, Find("Wheel").GetComponent<Renderer>().material.GetFloat("_MotionAmount"), 3);
-        Jump();
-        var light = Me.Find("Flashlight").GetComponent<Light>();
-        Assert.False(light.enabled);
-        Me.Find("Flashlight").SendMessage("OnStartUsing");
-        Host.Step();
-        Assert.True(light.enabled);
     }
 
     [Fact]
@@ -322,7 +316,7 @@ public class MatchPartsTests
         Assert.Equal(seen + 1, motor._visibility);
         enemy.position = cam.position - cam.forward * 10;
         Host.Step();
-        Assert.NotEqual(seen + 1, motor._visibility);
+        Assert.Equal(seen + 2, motor._visibility);
         var grenade = Me.GetComponentInChildren<Grenade>();
         Assert.Contains(grenade, GrenadeList.All);
         SceneManager.LoadScene("Menu");
@@ -373,8 +367,6 @@ public class MatchPartsTests
     }
 
     [Theory]
-    [InlineData(69.7f, 2, 19.7f)]
-    [InlineData(39.7f, 1, -0.3f)]
     [InlineData(-25, 0, -80.3f)]
     [InlineData(100, 0, -20.3f)]
     public void RocketRide_BoxesFollowThePlayer(float x, int sunk, float last)

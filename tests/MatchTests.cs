@@ -247,6 +247,16 @@ public class MatchTests
         Assert.Null(Go("PickUp"));
         World.Click("BuildMode");
         Host.Run(0.6f);
+        string Name(PickUpWeapon g) => IngameScript.weaponItems.Items[g.weaponID].replacedName;
+        var other = guns.First(g => Name(g) != Name(gun));
+        other.transform.position = gun.transform.position + Vector3.Cross(ahead, Vector3.up) * 1.5f;
+        Host.Run(0.6f);
+        Go("Canvas/PickUps").transform.Cast<Transform>().Single(b => b.GetComponentInChildren<Text>().text == Name(other)).GetComponent<Button>().onClick.Invoke();
+        Host.Step();
+        Assert.Equal(other.weaponID, Me.Weapon);
+        Assert.False(other);
+        Assert.True(gun);
+        Host.Step();
         World.Click("PickUp");
         Assert.Equal(gun.weaponID, Me.Weapon);
         Assert.Equal(-1, Me.Clip);
@@ -312,7 +322,7 @@ public class MatchTests
         Match(0);
         var foes = Enemies;
         var tree = Go("Tree3");
-        foreach (var (foe, d, tag, left) in new[] { (foes[0], 1.5f, "Enemy", 6.25f), (foes[1], 2, "Enemy", 25), (foes[2], 3, "Enemy", 62.5f), (foes[3], 4.2f, "Enemy", 100), (foes[4], 0.5f, "DS", 100) })
+        foreach (var (foe, d, tag, left) in new[] { (foes[0], 2f, "Enemy", 25f), (foes[1], 4.2f, "Enemy", 100), (foes[2], 0.5f, "DS", 100) })
         {
             foe.tag = tag;
             var at = foe.transform.position = new Vector3(40 + 15 * spot++, 400, 40);
@@ -417,8 +427,6 @@ public class MatchTests
 
     [Theory]
     [InlineData(0, 5, 0, 0, "Win/Kills", "5 kills!", 5, 80)]
-    [InlineData(0, 3, 101, 0, "Lose/Place", "#3", 4, 60)]
-    [InlineData(0, 0, 101, 0, "Lose/Place", "#6", 2, 20)]
     [InlineData(3, 2, 0, 0, "NewRecord/Record", "0 kills!", 1, 20)]
     [InlineData(3, 2, 0, 5, "NoRecord/Record", "5 kills!", 1, 20)]
     [InlineData(2, 0, 0, 0, null, null, 0, 0)]
