@@ -151,6 +151,7 @@ public static class IngameScene
             Prop("WeaponSpawn", null, 278 + (15 + 2.3f * i) * MathF.Cos(i * 2.4f), 278 + (15 + 2.3f * i) * MathF.Sin(i * 2.4f), 0.5f).Add<WeaponSpawnPoint>();
         var house = Prop("House", null, 310, 330);
         var houseRen = Model(house, "HouseLod0");
+        houseRen.realtimeLightmapScaleOffset = new Vector4(0.5f, 0.5f, 0.5f, 0);
         Set(house.Add<SetmanualLightMap>(), "index", 1);
         house.Add<RandomTexture>().Materials = new[] { Mat("HouseRed"), Mat("HouseBlue") };
         var interior = Model(Go("Interior", house.transform), "Interior").GetComponent<MeshFilter>();

@@ -57,13 +57,13 @@ public class Modo : MonoBehaviour
     public void PressModo()
     {
         // After the last event, the scene stops reloading and shows "Fin".
-        count++;
-        if (count >= unityEvents.Length)
+        if (count + 1 >= unityEvents.Length)
         {
             text.text = "Modo: Fin";
         }
         else
         {
+            count++;
             SceneManager.LoadScene("Ingame");
         }
     }

@@ -19,7 +19,7 @@ public class SetLightmapIndex : MonoBehaviour
             if (!editeduv)
             {
                 meshRenderer.lightmapScaleOffset = renderer.lightmapScaleOffset;
-                meshRenderer.realtimeLightmapScaleOffset = renderer.lightmapScaleOffset;
+                meshRenderer.realtimeLightmapScaleOffset = renderer.realtimeLightmapScaleOffset;
             }
         }
         Destroy(this);

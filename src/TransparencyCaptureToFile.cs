@@ -39,6 +39,10 @@ public class TransparencyCaptureToFile : MonoBehaviour
                 // own render.
                 StartCoroutine(capture());
             }
+            else
+            {
+                n = 0;
+            }
         }
         else
         {
@@ -63,7 +67,7 @@ public class TransparencyCaptureToFile : MonoBehaviour
 
     public void Update()
     {
-        if (Input.GetKeyDown(KeyCode.C))
+        if (Input.GetKeyDown(KeyCode.C) && transform.childCount > 0)
         {
             StartCoroutine(capture());
         }

@@ -23,6 +23,13 @@ public class VehicleEnter : MonoBehaviour
     {
         VehicleController = GetComponentInParent<MSVehicleControllerFree>();
         synchronizeVehicle = GetComponentInParent<SynchronizeVehicle>();
+    }
+
+    /// <summary>
+    /// Disabling the object stops the check, so it starts again on every enable.
+    /// </summary>
+    private void OnEnable()
+    {
         StartCoroutine(Check());
     }
 

@@ -129,6 +129,11 @@ public class MatchPartsTests
         Me.position = At("Door", 10);
         Host.Run(0.4f);
         Assert.Null(Find("Enter"));
+        car.gameObject.SetActive(false);
+        car.gameObject.SetActive(true);
+        Me.position = At("Door", 0.5f);
+        Host.Run(0.4f);
+        Assert.NotNull(Find("Enter"));
         CharacterMotor.myPlayer.VehicleID = 3;
         Me.position = car.position;
         Host.Step();
@@ -247,6 +252,9 @@ public class MatchPartsTests
             Host.Run(0.1f);
             World.Click("CaptureIcon");
             Host.Step();
+            File.Delete("CaptureA.png");
+            Host.PressKey(KeyCode.C);
+            Host.Run(0.1f);
         }
         finally
         {
@@ -316,7 +324,7 @@ public class MatchPartsTests
         Assert.Equal(seen + 1, motor._visibility);
         enemy.position = cam.position - cam.forward * 10;
         Host.Step();
-        Assert.Equal(seen + 2, motor._visibility);
+        Assert.Equal(seen, motor._visibility);
         var grenade = Me.GetComponentInChildren<Grenade>();
         Assert.Contains(grenade, GrenadeList.All);
         SceneManager.LoadScene("Menu");

@@ -375,6 +375,7 @@ public class MatchTests
         Assert.Equal(1, Go("House").GetComponent<MeshRenderer>().lightmapIndex);
         Assert.Equal(1, Go("Roof").GetComponent<MeshRenderer>().lightmapIndex);
         Assert.Null(Go("Roof").GetComponent<SetLightmapIndex>());
+        Assert.Equal(Go("House").GetComponent<MeshRenderer>().realtimeLightmapScaleOffset, Go("Roof").GetComponent<MeshRenderer>().realtimeLightmapScaleOffset);
         Texture2D Map() => LightmapSettings.lightmaps[0].lightmapColor;
         var old = Map();
         int Px(float v) => Mathf.RoundToInt(v * 256 / 556);

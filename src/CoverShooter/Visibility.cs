@@ -21,7 +21,7 @@ namespace CoverShooter
 
 		void OnBecameInvisible ()
 		{
-		characterMotor._visibility++;
+		characterMotor._visibility--;
 		}
 	}
 }
