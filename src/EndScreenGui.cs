@@ -208,7 +208,7 @@ public class EndScreenGui : MonoBehaviour
             }
         }
 
-        if (PlayerPrefs.GetInt("Mode", 1) == 5)
+        if (PlayerPrefs.GetInt("Mode", 1) == (int)GameType.Multiplayers_Royale)
         {
             StartCoroutine(KillCamdelay());
         }

@@ -359,7 +359,7 @@ public class IngameManager : MonoBehaviour
 
         // Mode 5 is the only online mode. Every other mode disconnects and plays in a local
         // offline room, so the later PhotonNetwork calls still work.
-        if (PlayerPrefs.GetInt("Mode", 1) == 5)
+        if (PlayerPrefs.GetInt("Mode", 1) == (int)GameType.Multiplayers_Royale)
         {
             PhotonNetwork.offlineMode = false;
         }
@@ -396,7 +396,7 @@ public class IngameManager : MonoBehaviour
 
         // Modes 1 and 5 run the battle royale with storm, plane and timed loot. Any other mode
         // spawns the player at once and removes the storm, the timer and the plane.
-        if (PlayerPrefs.GetInt("Mode", 1) == 1 || PlayerPrefs.GetInt("Mode", 1) == 5)
+        if (PlayerPrefs.GetInt("Mode", 1) == (int)GameType.Singleplayer || PlayerPrefs.GetInt("Mode", 1) == (int)GameType.Multiplayers_Royale)
         {
             StromImage = stromImage;
             stormState = false;
@@ -406,7 +406,7 @@ public class IngameManager : MonoBehaviour
             StormOrigin = StormCylinder.position;
             StormOrigin.y = 0;
 
-            if (PlayerPrefs.GetInt("Mode", 1) == 5)
+            if (PlayerPrefs.GetInt("Mode", 1) == (int)GameType.Multiplayers_Royale)
             {
                 GameTime = 720; //12m
             }
@@ -725,7 +725,7 @@ public class IngameManager : MonoBehaviour
 
     public void OnDisconnectedFromPhoton()
     {
-        if (PlayerPrefs.GetInt("Mode", 1) == 5)
+        if (PlayerPrefs.GetInt("Mode", 1) == (int)GameType.Multiplayers_Royale)
         {
             PhotonNetwork.LeaveRoom();
             PhotonNetwork.Disconnect();
