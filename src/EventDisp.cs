@@ -19,7 +19,7 @@ public class EventDisp : MonoBehaviour
     /// </summary>
     public void ShowEvent(string text)
     {
-        GameObject obj = (GameObject)Instantiate(TextPref, transform);
+        GameObject obj = Instantiate(TextPref, transform);
 
         obj.SetActive(true);
         // Placed first among its siblings, so the newest message comes first in hierarchy order.

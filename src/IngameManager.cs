@@ -101,7 +101,7 @@ public class IngameManager : MonoBehaviour
 
     private Vector3 CamOriginPos;
     public Transform SpawnHelper;
-    UnityEngine.AI.NavMeshPath path;
+    NavMeshPath path;
     bool spawnedWeapons;
 
     string winner = string.Empty;
@@ -135,7 +135,7 @@ public class IngameManager : MonoBehaviour
         };
 
         myPlayer =
-            PhotonNetwork.Instantiate("Player" + SaveSystem.GetInt("Character"), Plane.position + Vector3.down * 1f,
+            PhotonNetwork.Instantiate("Player" + SaveSystem.GetInt("Character"), Plane.position + Vector3.down,
                     Quaternion.identity,
                     0,
                     data)
@@ -466,7 +466,7 @@ public class IngameManager : MonoBehaviour
     IEnumerator JumpButtonShow()
     {
         print(Time.time);
-        var terrain = FindObjectOfType<UnityEngine.Terrain>();
+        var terrain = FindObjectOfType<Terrain>();
         while (true)
         {
             yield return new WaitForSeconds(0.5f);
@@ -489,13 +489,13 @@ public class IngameManager : MonoBehaviour
     {
         for (int i = 0; i < 1000; i++)
         {
-            UnityEngine.AI.NavMeshHit hit2;
-            if (UnityEngine.AI.NavMesh.SamplePosition(center + Random.insideUnitSphere * range, out hit2, 200,
-                UnityEngine.AI.NavMesh.AllAreas))
+            NavMeshHit hit2;
+            if (NavMesh.SamplePosition(center + Random.insideUnitSphere * range, out hit2, 200,
+                NavMesh.AllAreas))
             {
                 if (hit2.position.y > -5 &&
-                    UnityEngine.AI.NavMesh.CalculatePath(hit2.position, SpawnHelper.position,
-                        UnityEngine.AI.NavMesh.AllAreas, path))
+                    NavMesh.CalculatePath(hit2.position, SpawnHelper.position,
+                        NavMesh.AllAreas, path))
                 {
                     if (path.status == NavMeshPathStatus.PathComplete)
                     {
@@ -524,8 +524,6 @@ public class IngameManager : MonoBehaviour
     /// </summary>
     IEnumerator SpawnWeapons()
     {
-        SpawnEnemies spawnEnemies = FindObjectOfType<SpawnEnemies>();
-
         for (int i = 0; i < 5; i++)
         {
             yield return new WaitForSeconds(3);
@@ -617,8 +615,6 @@ public class IngameManager : MonoBehaviour
     /// </summary>
     IEnumerator SetProperies()
     {
-        SpawnEnemies spawnEnemies = FindObjectOfType<SpawnEnemies>();
-
         startTime = PhotonNetwork.ServerTimestamp;
 
         for (int i = 0; i < 5; i++)

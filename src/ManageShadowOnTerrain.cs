@@ -37,13 +37,12 @@ public class ManageShadowOnTerrain : MonoBehaviour
         TreeInstance ti = terrainData.treeInstances[id];
         GameObject prefab = terrainData.treePrototypes[ti.prototypeIndex].prefab;
         mf.sharedMesh = instance.TreeMeshes [ti.prototypeIndex];
-        Material mat = instance.TreeMaterials [ti.prototypeIndex];
-        mr.material = mat;
-        Color colorr = ti.color;
-        colorr.r = colorr.r * 0.9f;
-        colorr.g = colorr.g * 0.9f;
-        colorr.b = colorr.b * 0.9f;
-        mr.material.color = colorr;
+        mr.material = instance.TreeMaterials [ti.prototypeIndex];
+        Color color = ti.color;
+        color.r = color.r * 0.9f;
+        color.g = color.g * 0.9f;
+        color.b = color.b * 0.9f;
+        mr.material.color = color;
     }
     private void Awake()
     {
@@ -96,7 +95,6 @@ public class ManageShadowOnTerrain : MonoBehaviour
     {
         
         yield return new WaitForSeconds(0.05f);
-        Terrain terrain = Terrain.activeTerrain;
         TerrainData terrainData = ManageShadowOnTerrain.instance.terrain.terrainData;
         TreeInstance[] treeInstances = terrainData.treeInstances;
         for (int i = 0; i < HideTree.Count; i++)

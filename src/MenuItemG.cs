@@ -25,7 +25,7 @@ public class MenuItemG : MonoBehaviour
 		sid = id;
 		// -1 marks an empty slot and is also the default for an unsaved inventory slot.
 		if (id == -1) {
-			itembg.GetComponent<Image> ().sprite = weaponItems.ItemBgs[0];
+			itembg.sprite = weaponItems.ItemBgs[0];
 			itemsprite.gameObject.SetActive (false);
 			ButtonText.text = "Empty";
 		} else {

@@ -190,7 +190,7 @@ public class MiniMapScript : MonoBehaviour
         else
         {
             rt.anchoredPosition = rtPos;
-            Arrow.localScale = new Vector3(1, 1, 1);
+            Arrow.localScale = Vector3.one;
 
             rt.sizeDelta = new Vector2(122f, 122f);
 

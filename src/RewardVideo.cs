@@ -4,9 +4,6 @@ using UnityEngine.Advertisements;
 public class RewardVideo : MonoBehaviour
 {
 
-    public RewardVideo() { }
-
-
     public void PressVideo()
     {
         ShowRewardedAd();

@@ -9,7 +9,7 @@ public class SetScreenRes : MonoBehaviour
     Text text;
     private void Start()
     {
-        slider.value = (float)Screen.currentResolution.width / (float)MenuScript.ScreenW;
+        slider.value = (float)Screen.currentResolution.width / MenuScript.ScreenW;
     }
     public void SetSlider()
     {
@@ -19,9 +19,9 @@ public class SetScreenRes : MonoBehaviour
         if(resW < 400)
         {
             resW = 400;
-            slider.value = (float)resW / (float)MenuScript.ScreenW;
+            slider.value = (float)resW / MenuScript.ScreenW;
         }
-        int resH = Mathf.RoundToInt(resW * ((float)MenuScript.ScreenH / (float)MenuScript.ScreenW));
+        int resH = Mathf.RoundToInt(resW * ((float)MenuScript.ScreenH / MenuScript.ScreenW));
         Screen.SetResolution(resW, resH, Screen.fullScreen);
         PlayerPrefs.SetInt("ResW", resW);
         PlayerPrefs.SetInt("ResH", resH);

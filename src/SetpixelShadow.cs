@@ -21,9 +21,7 @@ public class SetpixelShadow : MonoBehaviour
             {
                 for (int x = 0; x < texture2D.width; x++)
                 {
-                    Color color = new Color();
-                    color = Color.black;
-                    texture2D.SetPixel(x, y, color);
+                    texture2D.SetPixel(x, y, Color.black);
                 }
             }
             texture2D.Apply();

@@ -12,7 +12,7 @@ namespace CoverShooter
 			// Escape releases the cursor and a left click locks it again, applied every frame.
 			if (CF2Input.GetKeyDown (KeyCode.Escape))
 				_isLocked = false;
-			if ((CF2Input.GetMouseButtonDown (0)))
+			if (CF2Input.GetMouseButtonDown (0))
 				_isLocked = true;
 
 			if (_isLocked) {

@@ -68,7 +68,7 @@ namespace CoverShooter
 					// carries it.
 					alert.Generator = actor;
 				}
-				GameObject ImpactGO = (GameObject)Instantiate (ImpactPrefab);
+				GameObject ImpactGO = Instantiate (ImpactPrefab);
 				ImpactGO.transform.parent = null; 
 				ImpactGO.transform.position = transform.position;
 				ImpactGO.SetActive (true);
@@ -122,7 +122,7 @@ namespace CoverShooter
 								}
 								else
 								{
-									ownerId = actor.GetComponent<PhotonView>().photonView.ownerId;
+									ownerId = actor.GetComponent<PhotonView>().ownerId;
 								}
 								// Damage falls off linearly: with radius 4 and centre damage 150,
 								// a target 1 m away takes 112.5; a tree takes 0.62 of that, 69.75.
@@ -205,10 +205,9 @@ namespace CoverShooter
 				
 				if (RocketRideMode)
 				{
-					Vector3 posi = transform.position;
 					// Ride mode removes rockets 40 m behind the player and raycasts only within 1
 					// m of the player's z.
-					if (posi.x - Player.position.x < -40)
+					if (transform.position.x - Player.position.x < -40)
 						Destroy(gameObject);
 					
 					if (Mathf.Abs(Player.position.z - transform.position.z) > 1)
@@ -242,10 +241,9 @@ namespace CoverShooter
 			}
 			if (root.tag == "Player")	
 			{
-				Vector3 position = transform.position;
 				// A player less than 0.7 m below the projectile mounts it instead of being hit,
 				// and the rocket survives.
-				if (position.y - root.position.y < rocketRideRange) 
+				if (transform.position.y - root.position.y < rocketRideRange) 
 				{
 					if (!rideing)
 					{

@@ -18,7 +18,7 @@ namespace CoverShooter
 					StartCoroutine (delayedEnd ());
 				} else if (GetComponent<CharacterMotor>().isMyPlayer) {
 					AdScript.ShowBanner ();
-					UnityEngine.Object.FindObjectOfType<GuiManager> ().EndScreenHider ();
+					FindObjectOfType<GuiManager> ().EndScreenHider ();
 				}
 			}
 		}
