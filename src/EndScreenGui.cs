@@ -46,10 +46,10 @@ public class EndScreenGui : MonoBehaviour
         // Mode 3 keeps a kill record. Mode 2 gives no rewards.
         if (PlayerPrefs.GetInt("Mode", 1) == 3)
         {
-            int count = SaveSystem.GetInt("infinityrecord", 0);
+            int record = SaveSystem.GetInt("infinityrecord", 0);
             // Only a strictly higher kill count replaces the record, so a tie shows the no-record
             // panel.
-            if (killCounter.count > count)
+            if (killCounter.count > record)
             {
                 SaveSystem.SetInt("infinityrecord", killCounter.count);
 
@@ -58,7 +58,7 @@ public class EndScreenGui : MonoBehaviour
                 tr.gameObject.SetActive(true);
 
                 tr.GetChild(0).GetComponent<Text>().text = killCounter.count + " kills!";
-                tr.GetChild(1).GetComponent<Text>().text = count + " kills!";
+                tr.GetChild(1).GetComponent<Text>().text = record + " kills!";
             }
             else
             {
@@ -67,7 +67,7 @@ public class EndScreenGui : MonoBehaviour
                 tr.gameObject.SetActive(true);
 
                 tr.GetChild(0).GetComponent<Text>().text = killCounter.count + " kills!";
-                tr.GetChild(1).GetComponent<Text>().text = count + " kills!";
+                tr.GetChild(1).GetComponent<Text>().text = record + " kills!";
             }
 
             // count / 2 is integer division, so 7 kills adds 3 to wam and 70 to wax.

@@ -456,7 +456,7 @@ public class IngameManager : MonoBehaviour
 
         // In non-battle-royale modes myPlayer is already set by JumpBtnPress. In battle royale it
         // is still null at this point.
-        FindObjectOfType<SpawnEnemies>().Awake2(myPlayer);
+        FindObjectOfType<SpawnEnemies>().Init(myPlayer);
     }
 
     /// <summary>
@@ -489,17 +489,17 @@ public class IngameManager : MonoBehaviour
     {
         for (int i = 0; i < 1000; i++)
         {
-            NavMeshHit hit2;
-            if (NavMesh.SamplePosition(center + Random.insideUnitSphere * range, out hit2, 200,
+            NavMeshHit hit;
+            if (NavMesh.SamplePosition(center + Random.insideUnitSphere * range, out hit, 200,
                 NavMesh.AllAreas))
             {
-                if (hit2.position.y > -5 &&
-                    NavMesh.CalculatePath(hit2.position, SpawnHelper.position,
+                if (hit.position.y > -5 &&
+                    NavMesh.CalculatePath(hit.position, SpawnHelper.position,
                         NavMesh.AllAreas, path))
                 {
                     if (path.status == NavMeshPathStatus.PathComplete)
                     {
-                        result = hit2.position;
+                        result = hit.position;
                         return true;
                     }
                 }
@@ -563,7 +563,7 @@ public class IngameManager : MonoBehaviour
                 }
 
 
-                List<int> j1 = new List<int>();
+                List<int> usedPoints = new List<int>();
                 Vector3 spawnpoint = Vector3.zero;
                 
                 // Up to 70 distinct marker points are used: the first 21 get wood and the rest get
@@ -578,10 +578,10 @@ public class IngameManager : MonoBehaviour
                     do
                     {
                         randomNum = Random.Range(0, WeaponSpawnPoints.Length);
-                    } while (j1.Contains(randomNum));
+                    } while (usedPoints.Contains(randomNum));
 
                     spawnpoint = WeaponSpawnPoints[randomNum];
-                    j1.Add(randomNum);
+                    usedPoints.Add(randomNum);
 
                     if (j < 21)
                     {
@@ -626,17 +626,17 @@ public class IngameManager : MonoBehaviour
             }
             else if (PhotonNetwork.isMasterClient)
             {
-                ExitGames.Client.Photon.Hashtable _PhotonHashTable = new ExitGames.Client.Photon.Hashtable();
-                _PhotonHashTable.Add("startTime", startTime);
-                _PhotonHashTable.Add("random", Random.Range(1, 10000));
+                ExitGames.Client.Photon.Hashtable properties = new ExitGames.Client.Photon.Hashtable();
+                properties.Add("startTime", startTime);
+                properties.Add("random", Random.Range(1, 10000));
 
                 if (PhotonNetwork.offlineMode)
                 {
-                    OnPhotonCustomRoomPropertiesChanged(_PhotonHashTable);
+                    OnPhotonCustomRoomPropertiesChanged(properties);
                     break;
                 }
                 else
-                    PhotonNetwork.room.SetCustomProperties(_PhotonHashTable);
+                    PhotonNetwork.room.SetCustomProperties(properties);
 
 
                 break;
@@ -674,10 +674,10 @@ public class IngameManager : MonoBehaviour
     /// Height is ignored. A point counts as inside the storm when it lies outside the circle of
     /// radius CylinderSize / 2 × RadiusFix around StormOrigin.
     /// </summary>
-    public static bool isOnStorm(Vector3 v2)
+    public static bool isOnStorm(Vector3 position)
     {
-        v2.y = 0;
-        return Vector3.Distance(v2, StormOrigin) > CylinderSize / 2 * instance.RadiusFix;
+        position.y = 0;
+        return Vector3.Distance(position, StormOrigin) > CylinderSize / 2 * instance.RadiusFix;
     }
 
     void Start()

@@ -47,7 +47,7 @@ public class LodScript : MonoBehaviour
 			StartCoroutine(Check());
 		} else {
 			meshFilter = GetComponent<MeshFilter>();
-			StartCoroutine(Check2());
+			StartCoroutine(CheckStatic());
 		}
 	}
 	IEnumerator Check()
@@ -72,7 +72,7 @@ public class LodScript : MonoBehaviour
 		yield return new WaitForSeconds (0.1f);
 		StartCoroutine (Check ());
 	}
-	IEnumerator Check2()
+	IEnumerator CheckStatic()
 	{
 		campos = Camera.main.transform.position;
 		dist = (transform.position - campos).sqrMagnitude;
@@ -97,7 +97,7 @@ public class LodScript : MonoBehaviour
 			}
 		}
 		yield return new WaitForSeconds (0.1f);
-		StartCoroutine (Check2 ());
+		StartCoroutine (CheckStatic ());
 	}
 	/// <summary>
 	/// Appends the current squared distance to this camera position as a new last threshold.
@@ -132,7 +132,7 @@ public class LodScript : MonoBehaviour
 		Lods = temp;
 	}
 	/// <summary>
-	/// Collects child MeshFilters, except weapon spawn points, and stores their meshes so Check2
+	/// Collects child MeshFilters, except weapon spawn points, and stores their meshes so CheckStatic
 	/// can restore them. The meshes are cleared right away. This does nothing if filters were
 	/// already collected.
 	/// </summary>

@@ -129,43 +129,41 @@ public class ManageShadowOnTerrain : MonoBehaviour
         for (int n = 0; n < PolyChecks.Count; n++)
         {
             Vector3[] poly = PolyChecks[n];
-            // Despite the names, ma and ma2 end up as the minimum x and z, and mi and mi2 as the
-            // maximums.
-            float ma = poly[0].x;
-            float mi = ma;
-            float ma2 = poly[0].z;
-            float mi2 = ma2;
+            float minX = poly[0].x;
+            float maxX = minX;
+            float minZ = poly[0].z;
+            float maxZ = minZ;
             // The fill color is sampled at the polygon's first vertex, which is assumed to lie
             // outside the shadow.
-            Color color = texture.GetPixel(Mathf.RoundToInt((ma - tpos.x) * mul), Mathf.RoundToInt((ma2 - tpos.z) * mul2));
+            Color color = texture.GetPixel(Mathf.RoundToInt((minX - tpos.x) * mul), Mathf.RoundToInt((minZ - tpos.z) * mul2));
             for (int i = 1; i < poly.Length; i++)
             {
                 float key = poly[i].x;
-                if (ma > key)
+                if (minX > key)
                 {
-                    ma = key;
+                    minX = key;
                 }
-                if (mi < key)
+                if (maxX < key)
                 {
-                    mi = key;
+                    maxX = key;
                 }
                 key = poly[i].z;
-                if (ma2 > key)
+                if (minZ > key)
                 {
-                    ma2 = key;
+                    minZ = key;
                 }
-                if (mi2 < key)
+                if (maxZ < key)
                 {
-                    mi2 = key;
+                    maxZ = key;
                 }
             }
-            mi = Mathf.RoundToInt((mi - tpos.x) * mul);
-            mi2 = Mathf.RoundToInt((mi2 - tpos.z) * mul2);
+            maxX = Mathf.RoundToInt((maxX - tpos.x) * mul);
+            maxZ = Mathf.RoundToInt((maxZ - tpos.z) * mul2);
             // Only pixels inside the bounding box are tested. Each pixel is mapped back to world
             // XZ for the polygon test.
-            for (int y = Mathf.RoundToInt((ma2 - tpos.z) * mul2); y < mi2; y++)
+            for (int y = Mathf.RoundToInt((minZ - tpos.z) * mul2); y < maxZ; y++)
             {
-                for (int x = Mathf.RoundToInt((ma - tpos.x) * mul); x < mi; x++)
+                for (int x = Mathf.RoundToInt((minX - tpos.x) * mul); x < maxX; x++)
                 {
                     if (Pnpoly(ref poly, x / mul + tpos.x, y / mul2 + tpos.z))
                     {

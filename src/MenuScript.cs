@@ -93,7 +93,7 @@ public class MenuScript : MonoBehaviour
         // The stored time is always midnight of the saving day, written in round-trip "O" format
         // so ParseExact below reads it back exactly.
         string todayDate = System.DateTime.Today.ToString("O");
-        bool somethingNormal = false;
+        bool hadStartTime = false;
 
         if (!SaveSystem.HasKey("StartTime"))
         {
@@ -103,7 +103,7 @@ public class MenuScript : MonoBehaviour
         {
             // A stored start time means this is not a fresh install; the quality bump further down
             // depends on this.
-            somethingNormal = true;
+            hadStartTime = true;
         }
 
         Debug.LogError("dfsd: " + SaveSystem.GetString("StartTime"));
@@ -184,7 +184,7 @@ public class MenuScript : MonoBehaviour
         if (!PlayerPrefs.HasKey("lbCheck"))
         {
             PlayerPrefs.SetInt("lbCheck", 1);
-            if (somethingNormal)
+            if (hadStartTime)
             {
                 QualitySettings.SetQualityLevel(QualitySettings.GetQualityLevel() + 1);
             }

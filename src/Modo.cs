@@ -77,9 +77,9 @@ public class Modo : MonoBehaviour
         // needs mati to have more than count entries.
         if (count != 0)
         {
-            foreach (BuildObjScript Appropriate in FindObjectsOfType<BuildObjScript>())
+            foreach (BuildObjScript buildObj in FindObjectsOfType<BuildObjScript>())
             {
-                Transform trans = Appropriate.transform;
+                Transform trans = buildObj.transform;
                 if (trans.name == "Ramp(Clone)")
                 {
                     if (!marvolt.Contains(trans))

@@ -5,18 +5,18 @@ public class Pool : MonoBehaviour {
 	[System.Serializable]
 	public class Effect {
 		public GameObject[] objs;
-		private int num = -1;
+		private int current = -1;
 
 		/// <summary>
 		/// Cycles through the pre-made objects in a ring, so the oldest effect is reused once all
 		/// are in use.
 		/// </summary>
 		public GameObject GetNext() {
-			num++;
-			if (objs.Length <= num) {
-				num = 0;
+			current++;
+			if (objs.Length <= current) {
+				current = 0;
 			}
-			return objs[num];
+			return objs[current];
 		}
 	}
 

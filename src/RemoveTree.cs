@@ -14,11 +14,11 @@ public class RemoveTree : MonoBehaviour {
 		// × count times.
 		for(int i = 0; i < trees.Length * 0.5f; i++) {
 			int n = Random.Range(0, trees.Length);
-			int id = 0;
+			int tries = 0;
 			while (nums.Contains(n)) {
 				n = Random.Range(0, trees.Length);
 				// The retry is capped at 1000 tries, so an index may be copied twice.
-				if(++id == 1000) {
+				if(++tries == 1000) {
 					break;
 				}
 			}

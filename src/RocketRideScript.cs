@@ -69,7 +69,7 @@ public class RocketRideScript : MonoBehaviour {
 
     int firstid;
 
-    Vector3 VB;
+    Vector3 boxPos;
     Transform Box;
 
     void Update() {
@@ -87,19 +87,19 @@ public class RocketRideScript : MonoBehaviour {
             var length = Boxes.Length;
             for (int i = 0; i < length; i++) {
                 Box = Boxes[(i + cid) % length];
-                VB = BoxStart;
-                var O = cid - length / 2 + i;
+                boxPos = BoxStart;
+                var slot = cid - length / 2 + i;
                 // Slots behind the start are moved 200 units down, out of play.
-                if (O < 0) {
-                    VB.y -= 200;
-                    Box.position = VB;
+                if (slot < 0) {
+                    boxPos.y -= 200;
+                    Box.position = boxPos;
                 } else {
-                    VB.x -= 20 * O;
-                    if (Mathf.Abs(Box.position.x - VB.x) > 1) {
+                    boxPos.x -= 20 * slot;
+                    if (Mathf.Abs(Box.position.x - boxPos.x) > 1) {
                         // A box that moved more than one unit is renamed "1".
                         Box.name = "1";
                     }
-                    Box.position = VB;
+                    Box.position = boxPos;
                 }
             }
         }

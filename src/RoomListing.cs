@@ -25,11 +25,11 @@ public class RoomListing : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        GameObject ln = MainCanvasManager.Instance.LobbyCanvas.gameObject;
-        if (ln == null) return;
-        LobbyCanvas LN = ln.GetComponent<LobbyCanvas>();
+        GameObject lobbyObject = MainCanvasManager.Instance.LobbyCanvas.gameObject;
+        if (lobbyObject == null) return;
+        LobbyCanvas lobbyCanvas = lobbyObject.GetComponent<LobbyCanvas>();
         Button b = GetComponent<Button>();
-        b.onClick.AddListener(() => { LN.OnClickJoinRoom(RoomNameText.text); });
+        b.onClick.AddListener(() => { lobbyCanvas.OnClickJoinRoom(RoomNameText.text); });
     }
     /// <summary>
     /// Removes every listener on this Button, not only the join handler.

@@ -19,12 +19,12 @@ public class SceneLoader : MonoBehaviour {
 
 	void LoadPreScene()
 	{
-		int nextScene = Application.loadedLevel - 1;
-		if (nextScene < 1)
+		int prevScene = Application.loadedLevel - 1;
+		if (prevScene < 1)
 		{
-			nextScene = Application.levelCount - 1;
+			prevScene = Application.levelCount - 1;
 		}
-		Application.LoadLevel(nextScene);
+		Application.LoadLevel(prevScene);
 	}
 	void LoadNextScene()
 	{

@@ -20,7 +20,7 @@ public class SpawnEnemies : MonoBehaviour
     private bool spawn;
     private bool endless;
 
-    public void Awake2(Transform player)
+    public void Init(Transform player)
     {
         IngameManager.AiTarget = player;
         if (!PhotonNetwork.offlineMode) return;

@@ -58,9 +58,9 @@ public class TreeScript : MonoBehaviour
         // networked destroy.
         if (Health < 0)
         {
-            PhotonView Myphview = GetComponent<PhotonView>();
-            Myphview.TransferOwnership(PhotonNetwork.player);
-            PhotonNetwork.Destroy(Myphview);
+            PhotonView view = GetComponent<PhotonView>();
+            view.TransferOwnership(PhotonNetwork.player);
+            PhotonNetwork.Destroy(view);
         }
         else
         {

@@ -4,7 +4,7 @@ using CoverShooter;
 public class VehicleCharacterCollider : MonoBehaviour
 {
 
-    static string tag;
+    static string rootTag;
 
     void OnTriggerEnter(Collider collision)
     {
@@ -12,8 +12,8 @@ public class VehicleCharacterCollider : MonoBehaviour
         // Player or Enemy clears the local player's VehicleID.
         if (transform.root != collision.transform.root)
         {
-            tag = collision.transform.root.tag;
-            if (tag != "Player" && tag != "Enemy" )
+            rootTag = collision.transform.root.tag;
+            if (rootTag != "Player" && rootTag != "Enemy" )
             {
                 CharacterMotor.myPlayer.VehicleID = -1;
             }

@@ -48,13 +48,13 @@ public class WeaponDetails : MonoBehaviour {
             weaponItems = Resources.Load("WeaponItems") as WeaponItems;
         }
 
-        Item i = weaponItems.Items[id];
+        Item item = weaponItems.Items[id];
 
         itembg.sprite = weaponItems.GetItemBG(id);
         itemsprite.sprite = weaponItems.GetItemSprite(id);
-        Name.text = i.replacedName;
+        Name.text = item.replacedName;
 
-        string rarity = i.rarity;
+        string rarity = item.rarity;
 
         // Maps rarity names to display labels. Any rarity not listed is shown unchanged.
         switch (rarity)
@@ -82,14 +82,14 @@ public class WeaponDetails : MonoBehaviour {
         FireRate.isProcess = true;
 
         Rank.text = "Rank: " + rarity;
-        Damage.text = "Damage: " + i.damage;
-        ClipSize.text = "Clip Size: " + i.magsize;
-        FireRate.text = "FireRate: " + i.firerate;
+        Damage.text = "Damage: " + item.damage;
+        ClipSize.text = "Clip Size: " + item.magsize;
+        FireRate.text = "FireRate: " + item.firerate;
 
         Rank.text = "品质: " + rarity;
-        Damage.text = "伤害: " + i.damage;
-        ClipSize.text = "弹夹大小: " + i.magsize;
-        FireRate.text = "开火频率: " + i.firerate;
+        Damage.text = "伤害: " + item.damage;
+        ClipSize.text = "弹夹大小: " + item.magsize;
+        FireRate.text = "开火频率: " + item.firerate;
 
 
         Rank.isProcess = false;

@@ -59,7 +59,7 @@ namespace CoverShooter
 		/// damage.
 		/// </summary>
 		[PunRPC]
-		void Collided (bool AttackerisMyPLayer)
+		void Collided (bool attackerIsMyPlayer)
 		{
 			if (ImpactPrefab != null) {
 				Alert alert = ImpactPrefab.GetComponent<Alert>();
@@ -128,7 +128,7 @@ namespace CoverShooter
 								// a target 1 m away takes 112.5; a tree takes 0.62 of that, 69.75.
 								if (root.tag == "Tree")
 								{
-									root.GetComponent<TreeScript>().Damage(CenterDamage * (1f - (distance / ExplosionRadius)) * 0.62f, AttackerisMyPLayer);
+									root.GetComponent<TreeScript>().Damage(CenterDamage * (1f - (distance / ExplosionRadius)) * 0.62f, attackerIsMyPlayer);
 								}
 								else
 								pv.RPC("OnHitPhoton", PhotonTargets.All, (closestPoint - root.position), CenterDamage * (1.0f - (distance / ExplosionRadius)), ownerId);
