@@ -9,7 +9,7 @@ namespace CoverShooter
 		public void OnDead ()
 		{
 			// Only the owning client acts. The first death of the local player starts the end
-			// sequence; later calls show the banner and hide the end screen.
+			// sequence; later calls show the banner and the end screen's hide button.
 			if (GetComponent<PhotonView>().isMine)
 			{
 				if (!reseted) {
