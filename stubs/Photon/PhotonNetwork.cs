@@ -84,7 +84,7 @@ public static class PhotonNetwork
             rooms.Remove(room);
         room = null;
         offline = online = insideLobby = false;
-        disconnectedAt = Time.frameCount - (Engine.inStep ? 0 : 1);
+        disconnectedAt = Engine.Frame;
     }
 
     static void JoinLobby()

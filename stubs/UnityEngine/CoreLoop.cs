@@ -44,6 +44,9 @@ namespace UnityEngine
         internal static int scene = -1, pending = -1;
         internal static bool building, inStep;
 
+        // The frame that code running now belongs to: between steps, the one just run.
+        internal static int Frame => Time.frameCount - (inStep ? 0 : 1);
+
         internal static void Clear()
         {
             foreach (var g in objects)
@@ -231,20 +234,29 @@ namespace UnityEngine
                 now = false;
             if (now == g.live)
                 return;
-            g.live = now;
-            foreach (var c in g.comps.ToArray())
+            if (now)
             {
-                if (now && !g.live)
-                    break;
-                if (now)
+                g.live = true;
+                foreach (var c in g.comps.ToArray())
+                {
+                    if (!g.live)
+                        break;
                     Wake(c);
-                else
-                    SetOn(c, false);
+                }
             }
-            if (!now)
-                StopRoutines(r => r.owner.go == g);
+            else
+                Sleep(g);
             foreach (var k in g.tr.kids.ToArray())
                 Refresh(k.go);
+        }
+
+        // Switches g's own components off and stops its coroutines.
+        static void Sleep(GameObject g)
+        {
+            g.live = false;
+            foreach (var c in g.comps.ToArray())
+                SetOn(c, false);
+            StopRoutines(r => r.owner.go == g);
         }
 
         static void EndBuild()
@@ -264,11 +276,7 @@ namespace UnityEngine
         {
             foreach (var c in comps.ToArray())
                 if (c.started && Ready(c))
-                {
-                    var m = Method(c.GetType(), name, false);
-                    if (m != null)
-                        Invoke(c, m, null);
-                }
+                    Call(c, name);
         }
 
         // ---- destroy ----
@@ -283,12 +291,7 @@ namespace UnityEngine
                 var all = g.GetComponentsInChildren<Transform>(true).Select(t => t.go).ToArray();
                 foreach (var x in all)
                     if (x.live)
-                    {
-                        x.live = false;
-                        foreach (var c in x.comps.ToArray())
-                            SetOn(c, false);
-                        StopRoutines(r => r.owner.go == x);
-                    }
+                        Sleep(x);
                 foreach (var x in all)
                     foreach (var c in x.comps.ToArray())
                         if (c.awoken && !c.dead)
@@ -370,7 +373,7 @@ namespace UnityEngine
                 }
                 var y = r.e.Current;
                 r.wait = y;
-                r.frame = Time.frameCount - (inStep ? 0 : 1);
+                r.frame = Frame;
                 if (y is WaitForSeconds s)
                     r.wake = Time.time + s.seconds;
                 else if (y is IEnumerator sub)
@@ -397,7 +400,7 @@ namespace UnityEngine
         }
 
         // ---- Instantiate ----
-        internal static Object Clone(Object o, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+        internal static Object Clone(Object o, Transform parent, Vector3? pos, Quaternion? rot)
         {
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             if (!(o is GameObject) && !(o is Component))
@@ -425,7 +428,7 @@ namespace UnityEngine
             }
             root.name = src.name + "(Clone)";
             if (parent != null)
-                root.tr.Reparent(parent, worldStays);
+                root.tr.Reparent(parent, false);
             if (pos.HasValue)
             {
                 root.tr.position = pos.Value;
@@ -496,9 +499,7 @@ namespace UnityEngine
             {
                 var n = Activator.CreateInstance(type, true);
                 map[v] = n;
-                for (var x = type; x != null && x != typeof(object); x = x.BaseType)
-                    foreach (var f in x.GetFields(All))
-                        f.SetValue(n, Remap(f.GetValue(v), map));
+                CopyFields(v, n, map);
                 return n;
             }
             return v;

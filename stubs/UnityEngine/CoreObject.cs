@@ -40,9 +40,9 @@ namespace UnityEngine
                 g.transform.root.gameObject.ddol = true;
         }
 
-        public static T Instantiate<T>(T o) where T : Object => (T)Engine.Clone(o, null, false, null, null);
-        public static T Instantiate<T>(T o, Transform parent) where T : Object => (T)Engine.Clone(o, parent, false, null, null);
-        public static T Instantiate<T>(T o, Vector3 pos, Quaternion rot) where T : Object => (T)Engine.Clone(o, null, false, pos, rot);
+        public static T Instantiate<T>(T o) where T : Object => (T)Engine.Clone(o, null, null, null);
+        public static T Instantiate<T>(T o, Transform parent) where T : Object => (T)Engine.Clone(o, parent, null, null);
+        public static T Instantiate<T>(T o, Vector3 pos, Quaternion rot) where T : Object => (T)Engine.Clone(o, null, pos, rot);
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindAll(typeof(T)).Cast<T>().ToArray();
