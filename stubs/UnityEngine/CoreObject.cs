@@ -106,7 +106,6 @@ namespace UnityEngine
             return default;
         }
 
-        public void SendMessage(string m) => SendMessage(m, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string m, SendMessageOptions o) => SendMessage(m, null, o);
         public void SendMessage(string m, object arg, SendMessageOptions o = SendMessageOptions.RequireReceiver)
         {
@@ -128,12 +127,10 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
         public override string name { get => go.name; set => go.name = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type t) => go.GetComponent(t);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>(bool includeInactive = false) => go.GetComponentInParent<T>(includeInactive);
-        public void SendMessage(string m) => go.SendMessage(m);
         public void SendMessage(string m, SendMessageOptions o) => go.SendMessage(m, o);
         public void SendMessage(string m, object arg, SendMessageOptions o = SendMessageOptions.RequireReceiver) => go.SendMessage(m, arg, o);
     }

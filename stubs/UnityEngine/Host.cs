@@ -26,7 +26,6 @@ namespace UnityEngine
             Cursor.lockState = CursorLockMode.None;
             Cursor.visible = true;
             SystemInfo.memory = 0;
-            Application.identifier = "com.example.game";
             Directory.CreateDirectory(dataPath);
             Application.persistentDataPath = dataPath;
             QualitySettings.Load();
