@@ -6,7 +6,6 @@ namespace UnityEngine.AI
     public struct NavMeshHit
     {
         public Vector3 position;
-        public bool hit;
     }
 
     public class NavMeshPath
@@ -39,7 +38,7 @@ namespace UnityEngine.AI
             float d = Vector3.Distance(p, sourcePosition);
             if (d > maxDistance)
                 return false;
-            hit = new NavMeshHit { position = p, hit = true };
+            hit = new NavMeshHit { position = p };
             return true;
         }
 

@@ -7,10 +7,6 @@ namespace UnityEngine
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
     }
 
-    public sealed class GUILayoutOption
-    {
-    }
-
     public static class GUI
     {
         public static void Box(Rect position, string text) { }
@@ -19,6 +15,6 @@ namespace UnityEngine
 
     public static class GUILayout
     {
-        public static bool Button(string text, params GUILayoutOption[] options) => Host.TakeGuiClick(text);
+        public static bool Button(string text) => Host.TakeGuiClick(text);
     }
 }

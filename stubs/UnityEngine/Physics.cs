@@ -10,7 +10,7 @@ namespace UnityEngine
         public static implicit operator LayerMask(int value) => new LayerMask { value = value };
     }
 
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, Acceleration = 5 }
 
     public struct RaycastHit
     {
@@ -63,9 +63,7 @@ namespace UnityEngine
         public float mass = 1, maxAngularVelocity = 7;
 
         Vector3 Change(Vector3 f, ForceMode mode) =>
-            mode == ForceMode.Force ? f * (Time.fixedDeltaTime / mass) :
-            mode == ForceMode.Acceleration ? f * Time.fixedDeltaTime :
-            mode == ForceMode.Impulse ? f / mass : f;
+            mode == ForceMode.Force ? f * (Time.fixedDeltaTime / mass) : f * Time.fixedDeltaTime;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += Change(force, mode);
 
@@ -86,9 +84,6 @@ namespace UnityEngine
                 if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0)
                     yield return c;
         }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(origin, direction, out _, maxDistance, layerMask);
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
@@ -138,7 +133,10 @@ namespace UnityEngine
             var now = new HashSet<(Collider, Collider)>();
             var entered = new List<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
-                for (int j = 0; all[i].isTrigger && j < all.Count; j++)
+            {
+                if (!all[i].isTrigger)
+                    continue;
+                for (int j = 0; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
                     if (j != i && !(b.isTrigger && j < i) && Overlap(box[i], box[j]) && (a.GetComponentInParent<Rigidbody>() || b.GetComponentInParent<Rigidbody>()))
@@ -148,6 +146,7 @@ namespace UnityEngine
                             entered.Add((a, b));
                     }
                 }
+            }
             touching = now;
             foreach (var (a, b) in entered)
             {

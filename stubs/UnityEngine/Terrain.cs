@@ -4,7 +4,7 @@ namespace UnityEngine
     public struct TreeInstance
     {
         public Vector3 position;
-        public float widthScale, heightScale, rotation;
+        public float widthScale, heightScale;
         public Color color, lightmapColor;
         public int prototypeIndex;
     }

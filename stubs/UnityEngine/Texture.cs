@@ -41,7 +41,7 @@ namespace UnityEngine
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
         {
             var screen = Host.ScreenPixels;
-            int sw = Screen.width, sh = screen.Length / sw;
+            int sw = Screen.width, sh = Screen.height;
             for (int y = 0; y < (int)source.height; y++)
                 for (int x = 0; x < (int)source.width; x++)
                 {
@@ -111,9 +111,7 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture;
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite();
     }
 
     public static class Graphics
@@ -133,7 +131,7 @@ namespace UnityEngine
             var cam = Camera.main;
             if (cam != null)
                 cam.Render();
-            int w = Screen.width, h = Host.ScreenPixels.Length / w;
+            int w = Screen.width, h = Screen.height;
             var tex = new Texture2D(w, h);
             tex.ReadPixels(new Rect(0, 0, w, h), 0, 0);
             var path = Path.Combine(Application.persistentDataPath, filename);
