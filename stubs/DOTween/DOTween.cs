@@ -7,7 +7,6 @@ namespace DG.Tweening
 {
     public enum Ease
     {
-        OutQuad,
         OutElastic
     }
 
@@ -18,7 +17,7 @@ namespace DG.Tweening
         readonly Vector3 from, to;
         readonly float duration;
         float elapsed;
-        Ease ease = Ease.OutQuad;
+        Ease ease;
 
         static Tweener()
         {
@@ -67,18 +66,13 @@ namespace DG.Tweening
                 Kill();
         }
 
+        // OutElastic, the only ease set.
         float Evaluate(float p)
         {
-            switch (ease)
-            {
-                case Ease.OutElastic:
-                    if (p <= 0f || p >= 1f)
-                        return p;
-                    const float period = 0.3f;
-                    return (float)(Math.Pow(2, -10 * p) * Math.Sin((p - period / 4) * 2 * Math.PI / period) + 1);
-                default:
-                    return -p * (p - 2f);
-            }
+            if (p <= 0f || p >= 1f)
+                return p;
+            const float period = 0.3f;
+            return (float)(Math.Pow(2, -10 * p) * Math.Sin((p - period / 4) * 2 * Math.PI / period) + 1);
         }
     }
 

@@ -169,12 +169,8 @@ public static class PhotonNetwork
             Assign(v, owner.ID * 1000 + lastViewId, owner.ID, data);
         }
         var go = (GameObject)Object.Instantiate(prefab, position, rotation);
-        var clones = go.GetComponentsInChildren<PhotonView>(true);
-        for (int i = 0; i < views.Length; i++)
-        {
-            Assign(clones[i], views[i].viewID, owner.ID, data);
-            Assign(views[i], 0, 0, null);
-        }
+        foreach (var v in views)
+            Assign(v, 0, 0, null);
         return go;
     }
 

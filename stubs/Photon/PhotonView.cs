@@ -22,8 +22,7 @@ public class PhotonView : MonoBehaviour
 
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
-        if (target != PhotonTargets.Others && target != PhotonTargets.OthersBuffered)
-            Execute(methodName, parameters);
+        Execute(methodName, parameters);
     }
 
     public void RPC(string methodName, PhotonPlayer targetPlayer, params object[] parameters)

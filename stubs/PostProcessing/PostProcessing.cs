@@ -14,8 +14,7 @@ namespace UnityEngine.PostProcessing
     {
         public static void Destroy(Object obj)
         {
-            if (obj != null)
-                Object.Destroy(obj);
+            Object.Destroy(obj);
         }
     }
 }

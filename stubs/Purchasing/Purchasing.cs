@@ -7,7 +7,7 @@ using LitJson;
 namespace UnityEngine.Purchasing
 {
     public enum ProductType { Consumable, NonConsumable }
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
     public enum PurchaseFailureReason { ProductUnavailable = 2, PaymentDeclined = 5 }
     public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
 
@@ -22,7 +22,6 @@ namespace UnityEngine.Purchasing
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
     }
 
@@ -109,7 +108,7 @@ namespace UnityEngine.Purchasing
             {
                 string key = d.id.Substring(d.id.LastIndexOf('.') + 1);
                 string[] c;
-                if (!catalog.TryGetValue(d.id, out c) && !catalog.TryGetValue(key, out c))
+                if (!catalog.TryGetValue(key, out c))
                     continue;
                 store.products.list.Add(new Product { definition = d, metadata = new ProductMetadata { localizedTitle = c[0], localizedDescription = c[1], localizedPriceString = c[2] } });
             }
@@ -141,10 +140,9 @@ namespace UnityEngine.Purchasing
         readonly ProductCollection collection = new ProductCollection();
         public ProductCollection products { get { return collection; } }
 
-        public void InitiatePurchase(string productId) { InitiatePurchase(collection.WithID(productId)); }
-
-        public void InitiatePurchase(Product product)
+        public void InitiatePurchase(string productId)
         {
+            var product = collection.WithID(productId);
             if (product == null)
             {
                 listener.OnPurchaseFailed(null, PurchaseFailureReason.ProductUnavailable);
