@@ -3,7 +3,6 @@ using System.IO.Compression;
 using System.Linq;
 using CoverShooter;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityStandardAssets.Cameras;
 using Xunit;
@@ -15,21 +14,8 @@ public class MatchPartsTests
         World.Start(d => PlayerPrefs.SetInt("Mode", mode));
         if (quality >= 0)
             QualitySettings.SetQualityLevel(quality);
-        SceneManager.LoadScene("Ingame");
+        World.Load("Ingame");
         Host.Step();
-        Host.Step();
-    }
-
-    static PhotonPlayer[] Online(params string[] remotes)
-    {
-        World.Start(d => PlayerPrefs.SetInt("Mode", 5));
-        World.Click("Play");
-        Host.Step();
-        World.Click("CreateRoom");
-        var r = remotes.Select(PhotonHost.AddRemotePlayer).ToArray();
-        World.Click("StartMatch");
-        Host.Step();
-        return r;
     }
 
     static void Jump()
@@ -169,8 +155,7 @@ public class MatchPartsTests
         Assert.True(fire.activeSelf && Find("ScopeOverlay") != null);
         World.Click("Scope");
         Assert.False(fire.activeSelf || Find("ScopeOverlay") != null);
-        SceneManager.LoadScene("Ingame");
-        Host.Step();
+        World.Load("Ingame");
         Host.Step();
         Assert.NotNull(Find("Potion"));
         Assert.Null(Find("PotionTutorial"));
@@ -179,7 +164,7 @@ public class MatchPartsTests
     [Fact]
     public void Job27_EventsAndDisconnects()
     {
-        var bob = Online("7|Bob")[0];
+        var bob = World.Online("7|Bob")[0];
         Host.Run(1);
         Assert.Equal("2", World.Text("Players"));
         PhotonHost.RemoveRemotePlayer(bob);
@@ -207,14 +192,13 @@ public class MatchPartsTests
                 Host.Step();
             }
         }
-        Online();
+        World.Online();
         Jump();
         Enter(2);
         Assert.True(CharacterMotor.myPlayer.IsAlive);
         Enter(1);
         Assert.False(CharacterMotor.myPlayer.IsAlive);
-        SceneManager.LoadScene("Menu");
-        Host.Step();
+        World.Load("Menu");
         World.Click("NextMode");
         World.Click("Play");
         Host.Run(0.1f);
@@ -265,8 +249,7 @@ public class MatchPartsTests
         Assert.True(Find("CaptureB") != null && Find("CaptureA") == null);
         foreach (var f in Directory.GetFiles(dir, "Pic*.png"))
             File.Delete(f);
-        SceneManager.LoadScene("Ingame");
-        Host.Step();
+        World.Load("Ingame");
         Host.PressKey(KeyCode.T);
         Host.Step();
         Assert.Single(Directory.GetFiles(dir, "Pic*.png"));
@@ -327,8 +310,7 @@ public class MatchPartsTests
         Assert.Equal(seen, motor._visibility);
         var grenade = Me.GetComponentInChildren<Grenade>();
         Assert.Contains(grenade, GrenadeList.All);
-        SceneManager.LoadScene("Menu");
-        Host.Step();
+        World.Load("Menu");
         Assert.DoesNotContain(GrenadeList.All, g => ReferenceEquals(g, grenade));
     }
 
@@ -391,7 +373,7 @@ public class MatchPartsTests
     [Fact]
     public void Leavers_AreCountedOutOnce_BeforeJumpingOrThroughTheirCharacter()
     {
-        var r = Online("7|Bob", "8|Ann", "9|Cid");
+        var r = World.Online("7|Bob", "8|Ann", "9|Cid");
         foreach (var p in r.Skip(1))
             PhotonHost.Instantiate(p, "Player0", At("SpawnHelper"), Quaternion.identity, new object[] { 0, 0, 0, 0 });
         Jump();
@@ -406,7 +388,7 @@ public class MatchPartsTests
         Host.Run(5.6f);
         Assert.Equal("9|Cid", World.Text("Canvas/KillCam"));
 
-        r = Online("7|Bob");
+        r = World.Online("7|Bob");
         PhotonHost.Instantiate(r[0], "Player0", At("SpawnHelper"), Quaternion.identity, new object[] { 0, 0, 0, 0 });
         Jump();
         PhotonHost.RemoveRemotePlayer(r[0]);

@@ -10,6 +10,9 @@ public class MatchTests
 {
     static int spot;
 
+    // A place where nothing else stands.
+    static Vector3 FreeSpot() => new Vector3(40 + 15 * spot++, 400, 40);
+
     static GameObject Go(string n) => GameObject.Find(n);
 
     static T[] All<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType<T>();
@@ -26,16 +29,6 @@ public class MatchTests
         Host.Step();
     }
 
-    static PhotonPlayer[] Online(params string[] names)
-    {
-        World.Start(d => PlayerPrefs.SetInt("Mode", 5));
-        World.Click("Play");
-        World.Click("CreateRoom");
-        var r = names.Select(PhotonHost.AddRemotePlayer).ToArray();
-        World.Click("StartMatch");
-        return r;
-    }
-
     static CharacterMotor Spawn(PhotonPlayer p) =>
         PhotonHost.Instantiate(p, "Player0", new Vector3(278, 60, 278), Quaternion.identity, new object[] { 0, 0, 0, 0 }).GetComponent<CharacterMotor>();
 
@@ -50,7 +43,7 @@ public class MatchTests
     // Takes the victim where nothing else stands and blasts it with the attacker's rocket.
     static void Kill(Component victim, Component by)
     {
-        var at = victim.transform.position = new Vector3(40 + 15 * spot++, 400, 40);
+        var at = victim.transform.position = FreeSpot();
         Blast(at, by);
         Host.Step();
     }
@@ -325,7 +318,7 @@ public class MatchTests
         foreach (var (foe, d, tag, left) in new[] { (foes[0], 2f, "Enemy", 25f), (foes[1], 4.2f, "Enemy", 100), (foes[2], 0.5f, "DS", 100) })
         {
             foe.tag = tag;
-            var at = foe.transform.position = new Vector3(40 + 15 * spot++, 400, 40);
+            var at = foe.transform.position = FreeSpot();
             Blast(at + new Vector3(d, 0, 0), Me);
             Host.Step();
             Assert.Equal(left, foe.GetComponent<CharacterHealth>().Health, 0.01f);
@@ -451,7 +444,7 @@ public class MatchTests
     [Fact]
     public void Job22_Spectating()
     {
-        var r = Online("2|Ann", "3|Bob", "4|Cid");
+        var r = World.Online("2|Ann", "3|Bob", "4|Cid");
         var them = r.Select(Spawn).ToArray();
         Host.Run(1);
         World.Click("Jump");
@@ -481,7 +474,7 @@ public class MatchTests
     [Fact]
     public void OnlinePlacingByDeathTimes()
     {
-        var r = Online("2|Ann", "3|Bob");
+        var r = World.Online("2|Ann", "3|Bob");
         var them = r.Select(Spawn).ToArray();
         Host.Run(1);
         World.Click("Jump");
@@ -500,7 +493,7 @@ public class MatchTests
         Host.Step();
         Assert.Equal("Menu", Host.SceneName);
         Assert.Null(World.Text("DisconnectedPanel(Clone)/Label"));
-        r = Online("2|Ann");
+        r = World.Online("2|Ann");
         PhotonHost.RemoveRemotePlayer(r[0]);
         Host.Run(4.9f);
         Assert.Null(Me);

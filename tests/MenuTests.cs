@@ -4,19 +4,12 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.PostProcessing;
 using UnityEngine.Purchasing;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
 public class MenuTests
 {
     static string Day(int days) => DateTime.Today.AddDays(days).ToString("O");
-
-    static void Load(string scene)
-    {
-        SceneManager.LoadScene(scene);
-        Host.Step();
-    }
 
     static string Money => World.Text("MoneyPanel/Money");
 
@@ -37,7 +30,7 @@ public class MenuTests
         Assert.Equal(1, SaveSystem.GetInt("Daily"));
         Assert.Equal(1, PlayerPrefs.GetInt("DailyRewardOpened"));
         Assert.Equal("!", World.Text("OpenDailyReward/RewardAlert"));
-        Load("Menu");
+        World.Load("Menu");
         Assert.Equal(1, SaveSystem.GetInt("Daily"));
         Assert.Null(World.Text("DisconnectedPanel(Clone)/Label"));
         Assert.Equal((1152, 648), (Screen.width, Screen.height));
@@ -52,7 +45,7 @@ public class MenuTests
         PlayerPrefs.SetInt("showAds", 1);
         TextWriter console = Console.Out, log = new StringWriter();
         Console.SetOut(log);
-        Load("Menu");
+        World.Load("Menu");
         Assert.Contains("\"wam\":50", File.ReadAllText(Path.Combine(dir, "save.json")));
         Assert.Equal("0", Money);
         Host.Run(0.9f);
@@ -88,7 +81,7 @@ public class MenuTests
         Assert.NotNull(World.Text("GameMode"));
         Assert.Null(World.Text("InstagramAlert"));
         Assert.Null(World.Text("RewardAlert"));
-        Load("Menu");
+        World.Load("Menu");
         Assert.Null(World.Text("InstagramAlert"));
         Assert.Null(World.Text("RewardAlert"));
     }
@@ -127,7 +120,7 @@ public class MenuTests
         World.Click("HideItem");
         Assert.Equal("Character 2", World.Text("MenuCharacter2(Clone)/Label"));
         Assert.Equal(new[] { 2, 1, 3, 1, 0 }, new[] { "Character", "Hat2", "Skin2", "ChainS", "Para" }.Select(k => SaveSystem.GetInt(k, -1)));
-        Load("Menu");
+        World.Load("Menu");
         Assert.Equal("Character 2", World.Text("MenuCharacter2(Clone)/Label"));
     }
 
@@ -231,7 +224,7 @@ public class MenuTests
         Host.Step();
         Assert.Equal("960X540", World.Text("Resolution/Value"));
         Assert.Equal((960, 540), (PlayerPrefs.GetInt("ResW"), PlayerPrefs.GetInt("ResH")));
-        Load("Menu");
+        World.Load("Menu");
         Assert.Equal((960, 540), (Screen.width, Screen.height));
         Assert.Equal(4, QualitySettings.GetQualityLevel());
     }
@@ -284,14 +277,14 @@ public class MenuTests
         UnityPurchasing.PayNextPurchase();
         World.Click("Buy_coins500");
         Assert.Equal("500", Money);
-        Load("Menu");
+        World.Load("Menu");
         World.Click("Buy_noads");
         Assert.Equal(0, SaveSystem.GetInt("noads"));
         UnityPurchasing.PayNextPurchase();
         World.Click("Buy_noads");
         Assert.Equal(1, SaveSystem.GetInt("noads"));
         Assert.Null(World.Text("Buy_noads/Price"));
-        Load("Menu");
+        World.Load("Menu");
         Assert.Null(World.Text("Buy_noads/Price"));
         Assert.Equal(("500", 500), (Money, SaveSystem.GetInt("Money")));
     }
@@ -335,12 +328,12 @@ public class MenuTests
         Assert.NotNull(GameObject.Find("DDOL"));
         foreach (var (button, scene) in new[] { ("Next", "Lobby"), ("HudLayout", "hudlayoutTool"), ("Reflection", "Ingame 1"), ("Modo", "Ingame") })
         {
-            Load("Menu");
+            World.Load("Menu");
             World.Click(button);
             Host.Step();
             Assert.Equal(scene, Host.SceneName);
         }
-        Load("Menu");
+        World.Load("Menu");
         Assert.Equal("Modo: " + (modo + 1), World.Text("Modo/ModoText"));
     }
 
@@ -375,7 +368,7 @@ public class MenuTests
         Assert.Equal((1280, 720), (Screen.width, Screen.height));
         Assert.Equal((9, -1), (PlayerPrefs.GetInt("inventory0"), PlayerPrefs.GetInt("inventory1", -1)));
         Assert.Equal(0, SaveSystem.GetInt("Daily"));
-        Load("Menu");
+        World.Load("Menu");
         Assert.Equal(4, QualitySettings.GetQualityLevel());
     }
 

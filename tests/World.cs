@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -24,6 +25,23 @@ static class World
     {
         string line = Host.Texts().LastOrDefault(t => t.Split(": ")[0].EndsWith(pathEnd));
         return line?.Substring(line.IndexOf(": ") + 2);
+    }
+
+    public static void Load(string scene)
+    {
+        SceneManager.LoadScene(scene);
+        Host.Step();
+    }
+
+    // A room made in the lobby, with these remote players ("ID|name") in it, starts its match.
+    public static PhotonPlayer[] Online(params string[] names)
+    {
+        Start(d => PlayerPrefs.SetInt("Mode", 5));
+        Click("Play");
+        Click("CreateRoom");
+        var r = names.Select(PhotonHost.AddRemotePlayer).ToArray();
+        Click("StartMatch");
+        return r;
     }
 
     public static void Click(string name)
