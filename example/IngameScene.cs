@@ -15,7 +15,8 @@ using UnityStandardAssets.Cameras;
 
 public static class IngameScene
 {
-    const int Looks = 4;
+    // The characters, by the saved "Character": MenuCharacter{i} in the menu, Player{i} in a match.
+    internal const int Looks = 4;
     static PostProcessingProfile high, ultra;
     static ClothItems cloth;
     static Terrain ground;
@@ -33,7 +34,7 @@ public static class IngameScene
 
     static T Add<T>(this GameObject g) where T : Component => g.AddComponent<T>();
 
-    static void Set(object o, string field, object v) => o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, v);
+    internal static void Set(object o, string field, object v) => o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, v);
 
     static Text Txt(string name, Transform p, string s, bool on = true)
     {
@@ -58,7 +59,7 @@ public static class IngameScene
 
     static void On(GameObject g, UnityAction a) => g.GetComponent<Button>().onClick.AddListener(a);
 
-    static Material Mat(string n) => new Material(Shader.Find("Standard")) { name = n };
+    internal static Material Mat(string n) => new Material(Shader.Find("Standard")) { name = n };
 
     static MeshRenderer Model(GameObject g, string n)
     {

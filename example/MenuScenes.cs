@@ -1,14 +1,13 @@
 // The host's scene files for Menu, Lobby, Loading and Reset: the objects the scripts look up or bind, wired in code.
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.PostProcessing;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
+using static IngameScene;
 
 public static class MenuScenes
 {
-    const int Looks = 4;
     static readonly string[] ModeNames = { "Player vs AI", "Battle Royale", "RocketRide", "Infinity Battle", "Building", "Online" };
 
     static GameObject Obj(string name, Transform parent, bool active = true)
@@ -22,11 +21,6 @@ public static class MenuScenes
     static T Add<T>(string name, Transform parent) where T : Component
     {
         return Obj(name, parent).AddComponent<T>();
-    }
-
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
     }
 
     static Button Btn(string name, Transform parent, UnityAction a)
@@ -75,7 +69,7 @@ public static class MenuScenes
         Set(listing.AddComponent<RoomListing>(), "_roomNameText", Txt("RoomNameText", listing.transform));
         var skins = new Material[Looks];
         for (int i = 0; i < Looks; i++)
-            skins[i] = new Material(Shader.Find("Standard")) { name = "Skin" + i };
+            skins[i] = Mat("Skin" + i);
         for (int i = 0; i < Looks; i++)
         {
             var c = Prefab("MenuCharacter" + i, "Character " + i);
@@ -364,10 +358,5 @@ public static class MenuScenes
     {
         Obj("Loader", null).AddComponent<LoadingScreen>();
         Txt("Loading", null, "Loading...");
-    }
-
-    public static void BuildReset()
-    {
-        BuildLoading();
     }
 }

@@ -13,7 +13,7 @@ public static class Scenes
         Host.AddScene("Lobby", MenuScenes.BuildLobby);
         Host.AddScene("Loading", MenuScenes.BuildLoading);
         Host.AddScene("Ingame", IngameScene.Build);
-        Host.AddScene("Reset", MenuScenes.BuildReset);
+        Host.AddScene("Reset", MenuScenes.BuildLoading);
         Host.AddScene("Ingame 1", IngameScene.Build);
         Host.AddScene("hudlayoutTool", () => { });
         MenuScenes.RegisterPrefabs();
